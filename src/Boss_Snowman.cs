@@ -176,6 +176,21 @@ using DG.Tweening;
 			sp.DOFade (1, 0.3f);
 			myballsp.DOFade(0,0.3f);
 		}
+		/// <summary>
+		/// Ends the back-off walk: as an invincible rolling ball the boss rushes at its target (dn hits
+		/// it), walks back to here, then dp.
+		/// </summary>
+		void dm () {
+			invincible = true;
+			fader1 = sp.DOFade (0, 0.3f);
+			fader2 = myballsp.DOFade (1, 0.3f);
+			GameObject target = cEnemy != null ? cEnemy : GameObject.Find ("wallhitarea");
+			rushseq = DOTween.Sequence ();
+			rushseq.Append (transform.DOMoveX (target.transform.position.x, 1f, false).SetEase (Ease.Linear).OnComplete (dn));
+			rushseq.Append (transform.DOMoveX (transform.position.x, 3f, false).SetEase (Ease.Linear));
+			rushseq.OnComplete (dp);
+			rushseq.Play ();
+		}
 		void dn () {
 			anim.SetTrigger("revwalk");
 			myballsp.DOFade(0,0.3f);

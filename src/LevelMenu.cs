@@ -128,7 +128,7 @@ public class LevelMenu : MonoBehaviour {
             case "btnConti":
                 GameData.getInstance().cLevel = GameData.getInstance().levelPassed;
                 panelFade.SetActive(true);
-                panelFade.SendMessage("returnTitle", "game");
+                panelFade.SendMessage("fadeIn", "game");
                 break;
             case "btnUpgrade":
                 // isLock is set before opening a panel; LevelGenerator.generate reads it and

@@ -338,5 +338,6 @@ public class PanelItemShop : MonoBehaviour
 		// Restores the saved time scale, since the panel opens with game time stopped and its
 		// tweens run unscaled.
 		Time.timeScale = GameData.getInstance().timeScale;
+		GameData.getInstance().isLock = false;
 	}
 }

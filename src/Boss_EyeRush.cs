@@ -1,0 +1,16 @@
+using UnityEngine;
+using DG.Tweening;
+
+public partial class Boss_Eye
+{
+	/// <summary>
+	/// Rage: reddens and grows by a third over a second, then rushes; rush() sets colour and scale
+	/// back at its end.
+	/// </summary>
+	void growRush ()
+	{
+		ChangeColor (new Color (1f, 0.5f, 0.5f), 1f);
+		grower.Kill ();
+		grower = transform.DOScale (transform.localScale * 1.3f, 1f).OnComplete (rush);
+	}
+}

@@ -1,0 +1,3 @@
+// Imported by Harpooner, Exploder and Pig; nothing in it is used.
+namespace Run {
+}
