@@ -65,32 +65,30 @@ namespace UnityEngine
 			while (Time.unscaledTimeDouble < end - 1e-6) Step();
 		}
 
-		public static double[] Prof = new double[8];
 		public static void Step()
 		{
-			var sw = System.Diagnostics.Stopwatch.StartNew(); int k = 0; void Mark() { Prof[k++] += sw.Elapsed.TotalMilliseconds; sw.Restart(); }
 			Time.Advance(0.02f);
 			Input.NextFrame();
-			Mark(); RunStarts();
+			RunStarts();
 			fixedAccumulator += Time.deltaTime;
 			for (int steps = 0; Time.fixedDeltaTime > 0 && fixedAccumulator >= Time.fixedDeltaTime - 1e-6; steps++)
 			{
 				fixedAccumulator -= Time.fixedDeltaTime;
 				if (steps == 10) { fixedAccumulator = 0; break; }
 				Time.inFixedStep = true;
-				ForEachBehaviour("FixedUpdate"); var sw2 = System.Diagnostics.Stopwatch.StartNew();
+				ForEachBehaviour("FixedUpdate");
 				try { Physics2D.Simulate(Time.fixedDeltaTime); } catch (Exception e) { Debug.LogException(e); }
-				Time.inFixedStep = false; Prof[7] += sw2.Elapsed.TotalMilliseconds;
+				Time.inFixedStep = false;
 			}
-			Mark(); RunStarts();
-			ForEachBehaviour("Update"); Mark();
+			RunStarts();
+			ForEachBehaviour("Update");
 			try { Tick?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
-			Mark(); RunCoroutines();
-			RunInvokes(); Mark();
+			RunCoroutines();
+			RunInvokes();
 			try { Animator.AdvanceAll(Time.deltaTime); } catch (Exception e) { Debug.LogException(e); }
-			Mark(); ForEachBehaviour("LateUpdate");
-			RunDestroys(); Mark();
-			if (pendingScene != null) DoLoad(pendingScene); Mark();
+			ForEachBehaviour("LateUpdate");
+			RunDestroys();
+			if (pendingScene != null) DoLoad(pendingScene);
 		}
 
 		// ---- scenes ----
@@ -105,6 +103,8 @@ namespace UnityEngine
 			pendingScene = null;
 			foreach (GameObject go in objects.ToArray())
 				if (!go.destroyed && go.transform.parent == null && !go.keptOnLoad) DestroyNow(go);
+			behaviours.RemoveAll(mb => mb.destroyed);
+			objects.RemoveAll(go => go.destroyed);
 			loadedScene = name;
 			building = true;
 			try { scenes[name](); }

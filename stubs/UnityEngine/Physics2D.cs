@@ -131,6 +131,19 @@ namespace UnityEngine
 			return Colliders().Where(c => c.OverlapsBox(min, max)).ToArray();
 		}
 
+		// Two shapes from their bounds; a circle when its radius is not negative.
+		static bool Meet(Bounds a, float ar, Bounds b, float br)
+		{
+			if (ar >= 0 && br >= 0) return Vector2.Distance(a.center, b.center) <= ar + br;
+			if (ar >= 0 || br >= 0)
+			{
+				Bounds box = ar >= 0 ? b : a; Vector2 c = ar >= 0 ? a.center : b.center; float r = Mathf.Max(ar, br);
+				Vector2 closest = new Vector2(Mathf.Clamp(c.x, box.min.x, box.max.x), Mathf.Clamp(c.y, box.min.y, box.max.y));
+				return Vector2.Distance(closest, c) <= r;
+			}
+			return a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.y <= b.max.y && a.max.y >= b.min.y;
+		}
+
 		// Called by the engine stand-in each fixed step.
 		internal static void Simulate(float dt)
 		{
@@ -144,15 +157,17 @@ namespace UnityEngine
 				body.force = Vector2.zero;
 			}
 			Collider2D[] all = Colliders();
+			// Shapes are taken once a step, then swept along x so only pairs that meet in x are tested.
+			var shapes = all.Select(c => (c, c.bounds, c.isCircle ? c.worldRadius : -1f, c.attachedRigidbody)).OrderBy(s => s.bounds.min.x).ToArray();
 			var now = new HashSet<(int, int)>();
 			var entered = new List<(Collider2D, Collider2D)>();
-			for (int i = 0; i < all.Length; i++)
-				for (int j = i + 1; j < all.Length; j++)
+			for (int i = 0; i < shapes.Length; i++)
+				for (int j = i + 1; j < shapes.Length && shapes[j].bounds.min.x <= shapes[i].bounds.max.x; j++)
 				{
-					Collider2D a = all[i], b = all[j];
-					if (!(a.isTrigger || b.isTrigger) || a.gameObject == b.gameObject || !a.Overlaps(b)) continue;
-					Rigidbody2D body = a.attachedRigidbody;
-					if (body != null && body == b.attachedRigidbody) continue;
+					var (a, ab, ar, abody) = shapes[i];
+					var (b, bb, br, bbody) = shapes[j];
+					if (!(a.isTrigger || b.isTrigger) || a.gameObject == b.gameObject || !Meet(ab, ar, bb, br)) continue;
+					if (abody != null && abody == bbody) continue;
 					int ia = a.GetInstanceID(), ib = b.GetInstanceID();
 					var key = ia < ib ? (ia, ib) : (ib, ia);
 					now.Add(key);

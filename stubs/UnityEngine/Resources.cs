@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Resources folder and TextAsset (no engine here): Resources/<path>.<any
-// extension> beside the game assembly; text files load as TextAsset, sounds as AudioClip (name only).
+// extension> beside the game assembly, names matched without regard to case; text files load as TextAsset, sounds as AudioClip (name only).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,7 +27,7 @@ namespace UnityEngine
 			string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
 			string baseName = Path.GetFileName(path);
 			string file = Directory.Exists(dir)
-				? Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == baseName && !f.EndsWith(".meta")).OrderBy(f => f).FirstOrDefault()
+				? Directory.GetFiles(dir).Where(f => string.Equals(Path.GetFileNameWithoutExtension(f), baseName, StringComparison.OrdinalIgnoreCase) && !f.EndsWith(".meta")).OrderBy(f => f).FirstOrDefault()
 				: null;
 			if (file == null) return null;
 			bool sound = soundExtensions.Contains(Path.GetExtension(file).ToLowerInvariant());
