@@ -35,7 +35,8 @@ static class GameScene
 		("acidori", typeof(stone_W), 0.4f, true), ("acideffect", null, 0, false), ("dust", null, 0, false), ("dustori", null, 0, false),
 		("snowballsmall", typeof(stone_snow), 0.5f, true), ("snowExplode", null, 0, false), ("healparticle", null, 0, false),
 		("laser", null, 0, false), ("hero1bullet", typeof(Hero1bullet), 0.4f, false), ("hero3bulleteffect", null, 0, false),
-		("hero5bomb", typeof(Bomber), 0.4f, true), ("hero5bombeffect", null, 0, false), ("bomb", typeof(Bomber), 0.4f, true) };
+		("hero5bomb", typeof(Bomber), 0.4f, true), ("hero5bombeffect", null, 0, false), ("bomb", typeof(Bomber), 0.4f, true),
+		("potionori", typeof(TouchItem), 0.6f, false) };
 
 	public static void Build()
 	{
@@ -139,9 +140,6 @@ static class GameScene
 			if (e.script == typeof(FireMagicsmall)) t.GetComponent<FireMagicsmall>().enabled = false;
 			if (e.script == typeof(FireBall1)) t.GetComponent<BoxCollider2D>().enabled = false;
 		}
-		var potion = Park(MakeSprite("potionori", null).gameObject);
-		AddBox(potion, 0.6f, 0.6f);
-		potion.Add<TouchItem>();
 		foreach (var m in Monsters) Unit(m.name, m.script, m.size);
 		foreach (var h in Heroes) Unit(h.name, h.script, 1);
 
@@ -233,7 +231,7 @@ static class GameScene
 		MakeSprite("hpbar", g, "hpbar", 0, size / 2 + 0.1f).gameObject.Add<HpBar>();
 		var unit = (MonoBehaviour)g.AddComponent(script);
 		if (unit is EnemyBase e) (e.spriteRenderer, e.anim, e.center) = (sprite, anim, center.transform);
-		else (((SurppoterBase)unit).spriteRenderer, ((SurppoterBase)unit).anim) = (sprite, anim);
+		if (unit is SurppoterBase s) (s.spriteRenderer, s.anim) = (sprite, anim);
 		if (rootAnim) {
 			anim.AddEvent("throw", "throwSnow", 0.5f);
 			MakeSprite("myball", g).color = new Color(1, 1, 1, 0);

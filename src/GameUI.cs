@@ -27,6 +27,7 @@ public class GameUI : MonoBehaviour
     
     void Start()
     {
+        GameData.getInstance().init();
         TDGameManager.getInstance().hideBanner(true);
         panelFade.SetActive(true);
         panelFade.SendMessage("fadeOut");

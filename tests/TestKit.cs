@@ -33,6 +33,11 @@ static class Kit
 	public static void LevelMenu(params object[] keyValues)
 	{
 		Boot(keyValues);
+		Enter();
+	}
+
+	public static void Enter()
+	{
 		Driver.Click("btnStart");
 		Driver.Wait(2.2f);
 		Assert.Equal("LevelMenu", Application.loadedLevelName);
@@ -52,6 +57,12 @@ static class Kit
 	}
 
 	public static Text TextOf(string path) { return Find(path).GetComponent<Text>(); }
+
+	// The looping music playing now, null when none.
+	public static string Music
+	{
+		get { return UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(s => s.loop && s.isPlaying).Select(s => s.clip.name).FirstOrDefault(); }
+	}
 
 	public static GameData Data { get { return GameData.getInstance(); } }
 
