@@ -79,6 +79,7 @@ public class PanelMain : MonoBehaviour {
 		case "btnShop":
 			TDGameManager.getInstance().playSfx("click");
 			panelShop.SetActive(true);
+			panelShop.SendMessage("showPanel");
 			break;
 		case "btnGC":
 			TDGameManager.getInstance().playSfx("click");

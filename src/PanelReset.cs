@@ -32,6 +32,7 @@ public class PanelReset : MonoBehaviour {
 		case "btnConfirm":
 			if(GameData.getInstance().gold>=3000) {
 				GameData.getInstance().gold -=3000;
+				PlayerPrefs.SetInt("gold", GameData.getInstance().gold);
 				// Recomputes myStar as the sum of every levelStars entry. Each entry must parse as
 				// an int.
 				int star=0;

@@ -100,8 +100,8 @@ public class MenuTests
 	}
 
 	[Theory] // the map is rescaled only on screens narrower than 1.75
-	[InlineData(1280, 720, 2.5f, 2.5f)]
-	[InlineData(1024, 768, 2.812f, 2.97f)]
+	[InlineData(1260, 720, 2.5f, 2.5f)]
+	[InlineData(1259, 720, 2.812f, 2.97f)]
 	public void MapFitsTheScreen(int width, int height, float x, float y)
 	{
 		Kit.Boot();

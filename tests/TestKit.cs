@@ -15,6 +15,7 @@ static class Kit
 	// Fresh start on a new saved-values file, seeded with key/value pairs (int or string) before boot.
 	public static void Boot(params object[] keyValues)
 	{
+		if (Prefs != null) File.Delete(Prefs);
 		PlayerPrefs.FilePath = Prefs = Path.Combine(Path.GetTempPath(), "td-test-" + Guid.NewGuid().ToString("N") + ".prefs");
 		for (int i = 0; i < keyValues.Length; i += 2)
 			if (keyValues[i + 1] is int n) PlayerPrefs.SetInt((string)keyValues[i], n);
@@ -81,5 +82,26 @@ static class Kit
 	public static void Clean()
 	{
 		Assert.True(Engine.ErrorCount == 0, string.Join("\n", Engine.Errors));
+	}
+
+	// Boot with the saved values plus the stage opened and its map page saved, Start, tap the stage's
+	// marker on the level map and run until the "game" scene has run its first frame (Start). Stage
+	// is as shown (1 = cLevel 0). The fade is still on and the tutorial not yet up.
+	public static void Play(int stage, params object[] keyValues)
+	{
+		int level = stage - 1, page = new[] { 0, 11, 24, 34, 45 }.Count(s => s <= level) - 1;
+		LevelMenu(new object[] { "levelPassed", level, "currentLevelPannel", page }.Concat(keyValues).ToArray());
+		Driver.TapOn("roadmark_" + level);
+		for (int i = 0; i < 200 && Application.loadedLevelName != "game"; i++) Driver.Wait(0.02f);
+		Assert.Equal("game", Application.loadedLevelName);
+		Driver.Wait(0.02f);
+	}
+
+	// Play, then run until the fade is over (1.6 s of game); on stage 1 the tutorial is closed.
+	public static void Game(int stage, params object[] keyValues)
+	{
+		Play(stage, keyValues);
+		Driver.Wait(1.6f);
+		if (stage == 1) Driver.Click("btnTutorClose");
 	}
 }
