@@ -55,7 +55,8 @@ public class EnemyBase : MonoBehaviour {
 	private GameObject esp;
 	private GameObject frozong;
 
-	private void Start() 
+	// In Awake, as Start only runs next frame and a monster hit before then already needs these.
+	private void Awake() 
 	{
 		if (spriteRenderer == null) {
 			spriteRenderer = GetComponent<SpriteRenderer> ();
@@ -69,6 +70,10 @@ public class EnemyBase : MonoBehaviour {
 			shadow = tshadow.gameObject;
 			shadowsp = shadow.GetComponent<SpriteRenderer> ();
 		}
+	}
+
+	private void Start() 
+	{
 		myorder = 1000-(int)(transform.position.y*100);
 		sp.sortingOrder = myorder;
 

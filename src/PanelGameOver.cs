@@ -195,6 +195,8 @@ public class PanelGameOver : MonoBehaviour
 			// Replaying a level already passed pays a third of its gold, using integer division:
 			// 900 becomes 300 and 100 becomes 33.
 			if (gd.levelPassed > gd.cLevel) {
+				gd.gold -= gd.levelGold - gd.levelGold / 3;
+				PlayerPrefs.SetInt ("gold", gd.gold);
 				gd.levelGold /= 3;
 			} else {
 				switch (gd.cLevel) {
@@ -537,8 +539,8 @@ public class PanelGameOver : MonoBehaviour
 			star2.SetActive (false);
 			star3.SetActive (false);
 		}
-		// Runs after the gold has been added above, so its replay reduction changes only the
-		// displayed and later-used levelGold.
+		// Runs after the gold has been added above, so its replay reduction takes the two thirds
+		// back off the gold.
 		refreshView ();
 		// One Save writes every key set during this summary.
 		PlayerPrefs.Save ();

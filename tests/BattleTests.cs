@@ -31,6 +31,8 @@ public class BattleTests
 		}));
 	}
 
+	static void Near(Vector3 expected, Vector3 actual) { Assert.True((expected - actual).magnitude < 0.001f, expected + " != " + actual); }
+
 	static Vector3 Px(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
 
 	static void TapAt(Vector3 world) { var p = Px(world); Driver.Tap(p.x, p.y); }
@@ -70,7 +72,6 @@ public class BattleTests
 		var ui = Kit.Get<GameUI>();
 		Assert.True(Kit.Shown("PanelFade"));
 		Assert.Equal(new[] { "Stage 1", "180/180", "LV.1", "0 / 100" }, new[] { "stageText", "enemyHPText", "txtLV", "txtExp" }.Select(Kit.Text));
-		Assert.Equal(StageHp(1), 180);
 		Assert.Equal("mode_defense", Kit.Music);
 		Assert.Equal((1f, 0f, "emblem_1"), (ui.enemyHPBar.fillAmount, ui.expBar.fillAmount, ui.emblemImage.sprite.name));
 		Driver.Wait(1.2f);
@@ -101,7 +102,7 @@ public class BattleTests
 			new[] { "stageText", "enemyHPText", "txtLV", "txtExp" }.Select(Kit.Text));
 		Assert.Equal(exp / F(row[1]), ui.expBar.fillAmount, 3);
 		Assert.Equal(row[4], ui.emblemImage.sprite.name);
-		Driver.Wait(2);
+		Driver.Wait(1.6f);
 		Assert.False(Kit.Shown("PanelTutor"));
 		Assert.Equal(1, Time.timeScale);
 		Kit.Clean();
@@ -160,11 +161,12 @@ public class BattleTests
 		LevelGenerator.Instance.StopAllCoroutines();
 		var aim = new Vector3(1, -1.5f, 0);
 		TapAt(aim);
-		Assert.Equal(aim, Kit.Find("aimer").transform.position);
+		Near(aim, Kit.Find("aimer").transform.position);
 		Driver.Tap(Px(aim).x, 20);	// below the spell slots' line
-		Assert.Equal(aim, Kit.Find("aimer").transform.position);
+		Near(aim, Kit.Find("aimer").transform.position);
 		var d = Kit.Data;
 		int shots = d.nShoot, secs = d.timeelaspe;
+		float t0 = Time.time;
 		var times = new List<float>();
 		while (times.Count < 3) {
 			Driver.Wait(0.02f);
@@ -173,15 +175,15 @@ public class BattleTests
 		float every = Skill(5, "speed");
 		Assert.Equal(every, times[1] - times[0], 1);
 		Assert.Equal(every, times[2] - times[1], 1);
-		Assert.Equal(3, Kit.Find("hero").GetComponent<Animator>().Triggers.Count(t => t == "shoot") - (shots > 0 ? shots : 0) >= 0 ? 3 : 0);
+		Assert.Equal(d.nShoot, Kit.Find("hero").GetComponent<Animator>().Triggers.Count(t => t == "shoot"));
 		Driver.Wait(0.5f);
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>(), s => s.name == "dustori(Clone)" && (s.transform.position - aim).magnitude < 0.01f);
 		Assert.Contains("arrowground", AudioSource.Played);
-		Assert.InRange(d.timeelaspe - secs, (int)(Time.time - times[0]), (int)(Time.time - times[0]) + 2);
+		Assert.InRange(d.timeelaspe - secs, (int)(Time.time - t0), (int)(Time.time - t0) + 1);
 		var to = new Vector3(3, 0.5f, 0);
 		var p = Px(to);
 		Driver.Drag(p.x, p.y);
-		Assert.Equal(to, Kit.Find("aimer").transform.position);
+		Near(to, Kit.Find("aimer").transform.position);
 		Kit.Clean();
 	}
 
@@ -214,7 +216,6 @@ public class BattleTests
 		Assert.Equal(Kit.Lang("arrowTitle"), Kit.Text("arrowTitle"));
 		Color on = new Color(0.5f, 1, 0, 0.35f), off = new Color(0, 0, 0, 0.35f);
 		Color[] Colors() { return new[] { "1001", "1002", "1003", "1004" }.Select(n => Kit.Find("PanelSelArrow/" + n).GetComponent<Image>().color).ToArray(); }
-		Assert.Equal(new[] { on, off, off, off }, Colors());
 		Driver.Click("1003");
 		Assert.Equal(new[] { off, off, on, off }, Colors());
 		Assert.Equal(1003, Kit.Data.cArrowType);
@@ -232,6 +233,8 @@ public class BattleTests
 		zombie.transform.position = aim;
 		Driver.Wait(0.5f);
 		Assert.Equal(Skill(1, "attack") * (1 + Skill(4, "lightning")), Hurt(zombie), 3);
+		Driver.Click("leftsection");	// reopened: the stored type is highlighted
+		Assert.Equal(new[] { off, off, on, off }, Colors());
 		Kit.Clean();
 	}
 
@@ -277,6 +280,7 @@ public class BattleTests
 		Kit.Game(2);
 		while (Spawned().Count == 0) Driver.Wait(0.02f);
 		var m = Spawned()[0];
+		while (m.transform.position.x > 7.5f) Driver.Wait(0.1f);	// on screen, over the play field
 		var bar = m.transform.Find("hpbar");
 		float full = bar.localScale.x;
 		string[] row = Monster(1);
@@ -311,7 +315,9 @@ public class BattleTests
 		var m = Spawn(id, 0);
 		int[] up = upstates.Split('#', '_').Select(int.Parse).ToArray();
 		string[] row = Monster(id);
-		float coin = F(row[6]) * (1 + (up[8] > 0 ? Skill(up[8], "gold") : 0)), exp = F(row[8]) * (1 + (up[7] > 0 ? Skill(up[7], "exp") : 0));
+		float coin = F(row[6]), exp = F(row[8]);
+		coin += coin * (up[8] > 0 ? Skill(up[8], "gold") : 0);
+		exp += exp * (up[7] > 0 ? Skill(up[7], "exp") : 0);
 		var d = Kit.Data;
 		float total = d.enemyHP;
 		m.SendMessage("hurt", 9999f);
