@@ -163,7 +163,8 @@ public class EnemyBase : MonoBehaviour {
 				continue;
 			}
 			if (this.cEnemy != null && this.canAttack) {
-				this.canmove = false;
+				// mode1 1 (the exploder) walks on into its target.
+				this.canmove = this.mode1 == 1;
 				this.anim.SetTrigger ("attack");
 			} else {
 				this.canmove = true;

@@ -37,6 +37,7 @@ public class Exploder : EnemyBase
         GameData.getInstance().enemyHP -= hp;
         // Unity defers Destroy to the end of the frame, so the explosion below still runs.
         GameObject.Destroy(this.gameObject);
+        GameObject.Find("wallhitarea").SendMessage("checkwin");
         if (shadowsp != null)
         {
             shadowsp.enabled = false;

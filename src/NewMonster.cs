@@ -142,6 +142,7 @@ public class sheremsmall : EnemyBase
         if (this.tag == "enemy")
         {
             Destroy(this.gameObject);
+            GameObject.Find("wallhitarea").SendMessage("checkwin");
         }
     }
     void Update()

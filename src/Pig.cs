@@ -26,7 +26,7 @@ public class Pig : EnemyBase
         if (transform.position.x < -10)
         {
             GameObject.Destroy(gameObject);
-
+            GameObject.Find("wallhitarea").SendMessage("checkwin");
         }
     }
     public override void dieAnimEX()

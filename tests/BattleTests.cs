@@ -61,6 +61,13 @@ public class BattleTests
 		return g.GetComponent<EnemyBase>();
 	}
 
+	// Runs frames until done (at most seconds of game time); fails when it never is.
+	static void Until(Func<bool> done, float seconds = 10)
+	{
+		for (float end = Time.unscaledTime + seconds; !done() && Time.unscaledTime < end; ) Driver.Wait(0.02f);
+		Assert.True(done(), "timed out");
+	}
+
 	static List<EnemyBase> Spawned() { return UnityEngine.Object.FindObjectsOfType<EnemyBase>().Where(e => e.name.EndsWith("(Clone)")).ToList(); }
 
 	static float Hurt(EnemyBase e) { return F(Monster(e.nIndex)[3]) - e.getHp(); }
@@ -112,7 +119,7 @@ public class BattleTests
 	static List<(float t, int id, Vector3 at)> Watch(float seconds)
 	{
 		var seen = new Dictionary<int, (float, int, Vector3)>();
-		for (float end = Time.time + seconds; Time.time < end && !Kit.Data.isEnd; ) {
+		for (float end = Time.unscaledTime + seconds; Time.unscaledTime < end && !Kit.Data.isEnd; ) {
 			Driver.Wait(0.02f);
 			foreach (var e in Spawned()) if (!seen.ContainsKey(e.GetInstanceID())) seen[e.GetInstanceID()] = (Time.time, e.nIndex, e.transform.position);
 		}
@@ -168,10 +175,7 @@ public class BattleTests
 		int shots = d.nShoot, secs = d.timeelaspe;
 		float t0 = Time.time;
 		var times = new List<float>();
-		while (times.Count < 3) {
-			Driver.Wait(0.02f);
-			if (d.nShoot > shots + times.Count) times.Add(Time.time);
-		}
+		Until(() => { if (d.nShoot > shots + times.Count) times.Add(Time.time); return times.Count == 3; }, 3);
 		float every = Skill(5, "speed");
 		Assert.Equal(every, times[1] - times[0], 1);
 		Assert.Equal(every, times[2] - times[1], 1);
@@ -195,7 +199,7 @@ public class BattleTests
 		var aim = new Vector3(0, -1.2f, 0);
 		TapAt(aim);
 		int shots = Kit.Data.nShoot;
-		while (Kit.Data.nShoot == shots) Driver.Wait(0.02f);
+		Until(() => Kit.Data.nShoot > shots, 2);
 		var four = Enumerable.Range(0, 4).Select(_ => Spawn(1, aim.x)).ToList();
 		four.ForEach(e => e.transform.position = aim);
 		Driver.Wait(0.5f);
@@ -227,7 +231,7 @@ public class BattleTests
 		var aim = new Vector3(0, -1.2f, 0);
 		TapAt(aim);
 		int shots = Kit.Data.nShoot;
-		while (Kit.Data.nShoot == shots) Driver.Wait(0.02f);
+		Until(() => Kit.Data.nShoot > shots, 2);
 		Assert.Contains(Spawned<arrowScript>(), a => a.name == "1003Ori(Clone)");
 		var zombie = Spawn(1);
 		zombie.transform.position = aim;
@@ -265,12 +269,15 @@ public class BattleTests
 		Quiet();
 		var m = Spawn(id, -4);
 		var d = Kit.Data;
-		for (float end = Time.time + 60; Time.time < end && d.life == d.maxLife && m != null; ) Driver.Wait(0.1f);
+		for (float end = Time.unscaledTime + 60; Time.unscaledTime < end && d.life == d.maxLife && m != null; ) Driver.Wait(0.1f);
 		if (id == 100) {
 			Assert.True(m == null, "the pig is gone past x -10");
 			Assert.Equal(d.maxLife, d.life);
 		}
-		else Assert.True(d.life < d.maxLife, Monster(id)[1] + " did not hurt the wall");
+		else {
+			Assert.True(d.life < d.maxLife, Monster(id)[1] + " did not hurt the wall");
+			if (id < 1001 || id > 1010) Assert.Equal(F(Monster(id)[2]), d.maxLife - d.life);	// bosses hurt through their minions
+		}
 		Kit.Clean();
 	}
 
@@ -278,14 +285,14 @@ public class BattleTests
 	public void MonsterDiesToArrows()
 	{
 		Kit.Game(2);
-		while (Spawned().Count == 0) Driver.Wait(0.02f);
+		Until(() => Spawned().Count > 0, 2);
 		var m = Spawned()[0];
-		while (m.transform.position.x > 7.5f) Driver.Wait(0.1f);	// on screen, over the play field
+		Until(() => m.transform.position.x < 7.5f, 3);	// on screen, over the play field
 		var bar = m.transform.Find("hpbar");
 		float full = bar.localScale.x;
 		string[] row = Monster(1);
 		var shown = new HashSet<string>();
-		for (float end = Time.time + 8; Time.time < end && m.getHp() > 0; ) {
+		for (float end = Time.unscaledTime + 8; Time.unscaledTime < end && m.getHp() > 0; ) {
 			TapAt(m.transform.position);
 			shown.UnionWith(Spawned<Text>().Where(t => t.name == "HpText(Clone)").Select(t => t.text));
 			if (m.getHp() == 20) Assert.Equal(full * 2 / 3, bar.localScale.x, 3);

@@ -139,6 +139,19 @@ public class CombatTests
 		Kit.Clean();
 	}
 
+	[Fact] // an enemy gone without a kill (the exploder blowing itself up at the wall) also ends the stage: no enemy left two seconds on is a win
+	public void LastExploderGoneWins()
+	{
+		Kit.Game(2);
+		Assert.True(Until(LevelGenerator.Instance.IsAllLevelRoundComplite, 40));
+		var exploder = Spawn(6, -5.45f);
+		foreach (var e in Enemies) if (e != exploder.gameObject) Kill(e.transform);
+		Assert.True(Until(() => exploder == null, 3));
+		Assert.True(Until(() => Kit.Shown("PanelGameOver"), 2.1f), "no win once the exploder is gone");
+		Assert.True(D.isWin && !D.isFail);
+		Kit.Clean();
+	}
+
 	// ---- 7. heroes ----
 
 	[Fact] // level 0 is locked; an unlocked hero waits for gold, cools down by its upgrade row, summons for its price (saved) at its point, fights the nearest enemy left of x = 6; its button waits while it lives
