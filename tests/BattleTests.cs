@@ -181,13 +181,15 @@ public class BattleTests
 		Assert.Equal(every, times[2] - times[1], 1);
 		Assert.Equal(d.nShoot, Kit.Find("hero").GetComponent<Animator>().Triggers.Count(t => t == "shoot"));
 		Driver.Wait(0.5f);
-		Assert.Contains(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>(), s => s.name == "dustori(Clone)" && (s.transform.position - aim).magnitude < 0.01f);
+		Assert.Contains(Spawned<SpriteRenderer>(), s => s.name == "dustori(Clone)" && (s.transform.position - aim).magnitude < 0.01f);
 		Assert.Contains("arrowground", AudioSource.Played);
 		Assert.InRange(d.timeelaspe - secs, (int)(Time.time - t0), (int)(Time.time - t0) + 1);
 		var to = new Vector3(3, 0.5f, 0);
 		var p = Px(to);
 		Driver.Drag(p.x, p.y);
 		Near(to, Kit.Find("aimer").transform.position);
+		Driver.Wait(every + 0.4f);
+		Assert.Contains(Spawned<SpriteRenderer>(), s => s.name == "dustori(Clone)" && (s.transform.position - to).magnitude < 0.01f);
 		Kit.Clean();
 	}
 
@@ -220,6 +222,7 @@ public class BattleTests
 		Assert.Equal(Kit.Lang("arrowTitle"), Kit.Text("arrowTitle"));
 		Color on = new Color(0.5f, 1, 0, 0.35f), off = new Color(0, 0, 0, 0.35f);
 		Color[] Colors() { return new[] { "1001", "1002", "1003", "1004" }.Select(n => Kit.Find("PanelSelArrow/" + n).GetComponent<Image>().color).ToArray(); }
+		Driver.Click("1002");
 		Driver.Click("1003");
 		Assert.Equal(new[] { off, off, on, off }, Colors());
 		Assert.Equal(1003, Kit.Data.cArrowType);
@@ -352,7 +355,7 @@ public class BattleTests
 			[(2002, 1001)] = Row(up[9], "iceDamage"), [(2102, 1001)] = Row(up[9], "iceDamage"),
 			[(2003, 1001)] = Row(up[10], "fireDamage"), [(2103, 1001)] = Row(up[10], "fireDamage"),
 			[(2004, 1001)] = Row(up[11], "lightningDamage"), [(2104, 1001)] = Row(up[11], "lightningDamage"),
-			[(88, 1001)] = 0 };
+			[(88, 1001)] = 0 };	// an id of no weapon does nothing
 		foreach (var c in expected) {
 			Kit.Data.cArrowType = c.Key.type;
 			var m = Spawn(11, 0);
