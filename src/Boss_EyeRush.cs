@@ -4,7 +4,7 @@ using DG.Tweening;
 public partial class Boss_Eye
 {
 	/// <summary>
-	/// Rage: reddens and grows by a third over a second, then rushes; rush() sets colour and scale
+	/// Rage: reddens and grows 1.3 times over a second, then rushes; rush() sets colour and scale
 	/// back at its end.
 	/// </summary>
 	void growRush ()
