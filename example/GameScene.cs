@@ -164,7 +164,7 @@ static class GameScene
 		(ps.toggleSFXOn = MakeToggle("sfxon", bg, ps.OnToggle, 0, 0)).group = sfx;
 		(ps.toggleSFXOff = MakeToggle("sfxoff", bg, ps.OnToggle, 1.5f, 0)).group = sfx;
 		ps.setResume = Label(MakeLabelButton("btnResume", bg, ps.OnClick, "", -2, -1.5f));
-		MakeLabelButton("btnLevel", bg, ps.OnClick, "", 0, -1.5f);
+		MakeLabelButton("btnLevel", bg, ps.OnClick, "Level Select", 0, -1.5f);
 		ps.setTutorial = Label(MakeLabelButton("btnTutor", bg, ps.OnClick, "", 2, -1.5f));
 
 		// The tutorial: its close button resumes as the pause panel's resume does, and hides it.
@@ -237,6 +237,7 @@ static class GameScene
 			MakeSprite("myball", g).color = new Color(1, 1, 1, 0);
 		}
 		if (script == typeof(Boss_Eye) || rootAnim) unit.enabled = false;
+		if (script == typeof(Boss_Eye)) g.transform.localScale = new Vector3(1.95f, 1.94f, 1);	// the size rush() scales back to
 	}
 
 	// An AudioSource on g holding the clip sounds/name.

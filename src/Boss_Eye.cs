@@ -82,9 +82,7 @@ public partial class Boss_Eye : EnemyBase
 
         if (bossState == 0)
         {
-            // Random.Range with ints excludes the upper bound, so this is always 1 and the case 2
-            // branch is never taken.
-            int trndState = Random.Range(1, 2);
+            int trndState = Random.Range(1, 3);
             Debug.Log("Boss_Eye.cs 68 trndState=" + trndState);
 
             switch (trndState)

@@ -4,8 +4,8 @@ using DG.Tweening;
 public partial class Boss_Eye
 {
 	/// <summary>
-	/// Rage: reddens and grows 1.3 times over a second, then rushes; rush() sets colour and scale
-	/// back at its end.
+	/// Rage: reddens and grows 1.3 times over a second, then rushes; rush() starts the colour
+	/// change back at its start and scales back at its end.
 	/// </summary>
 	void growRush ()
 	{

@@ -54,6 +54,9 @@ public class EnemyBase : MonoBehaviour {
 	private GameObject bloodeffect;
 	private GameObject esp;
 	private GameObject frozong;
+	private GameObject firesp;
+	private GameObject onfired;
+	private bool isOnFire;
 
 	// In Awake, as Start only runs next frame and a monster hit before then already needs these.
 	private void Awake() 
@@ -257,6 +260,9 @@ public class EnemyBase : MonoBehaviour {
 		if (frozong != null) {
 			Destroy (this.frozong);
 		}
+		if (onfired != null) {
+			Destroy (this.onfired);
+		}
 		this.dieAnimEX ();
 	}
 
@@ -278,7 +284,9 @@ public class EnemyBase : MonoBehaviour {
 
 	/// <summary>
 	/// Damage by weapon id: 1001 every arrow (attack power skill, raised by the chosen arrow's
-	/// bonus skill), 2002/2102 ice, 2003/2103 fire and 2004/2104 lightning spells at the slot's level.
+	/// bonus skill; the fire arrow also sets the monster on fire), 88 a burn tick (the fire-arrow
+	/// part of the arrow damage), 2002/2102 ice, 2003/2103 fire and 2004/2104 lightning spells at
+	/// the slot's level.
 	/// </summary>
 	public void hurtByWeapon(int weaponType) {
 		GameData gd = GameData.getInstance ();
@@ -294,8 +302,12 @@ public class EnemyBase : MonoBehaviour {
 				bonus = skills [gd.upstates [1, 1]].fLightingArrowValue;
 			} else if (gd.cArrowType == 1004 && gd.upstates [1, 2] > 0) {
 				bonus = skills [gd.upstates [1, 2]].fFireArrowValue;
+				this.fired ();
 			}
 			fdamage += fdamage * bonus;
+			break;
+		case 88:
+			fdamage = skills [Mathf.Max (gd.upstates [0, 1], 1)].nAttackPowerValue * skills [gd.upstates [1, 2]].fFireArrowValue;
 			break;
 		case 2002:
 		case 2102:
@@ -351,5 +363,36 @@ public class EnemyBase : MonoBehaviour {
 			Destroy (this.frozong);
 		}
 		this.anim.speed = 1;
+	}
+
+	/// <summary>
+	/// As SurppoterBase.fired: a burning clone of "magic_fire_small" on the monster for 5 s; it hurts
+	/// its parent with weapon 88.
+	/// </summary>
+	private void fired() {
+		if (this.isDead || this.isOnFire)
+			return;
+
+		if (firesp == null) {
+			firesp = GameObject.Find ("magic_fire_small");
+		}
+		onfired = (GameObject)Instantiate (firesp, this.transform.position + new Vector3 (Random.Range (-0.1f, 0.1f), Random.Range (0.0f, 0.1f), 0f), Quaternion.identity);
+		onfired.GetComponent<FireMagicsmall> ().enabled = true;
+		SpriteRenderer esprender = onfired.GetComponent<SpriteRenderer> ();
+		esprender.sprite = sp.sprite;
+		esprender.sortingOrder = sp.sortingOrder + 1;
+		onfired.transform.parent = this.transform;
+		onfired.GetComponent<FireMagicsmall> ().play ();
+
+		this.isOnFire = true;
+		StartCoroutine ("unfired");
+	}
+
+	private IEnumerator unfired() {
+		yield return new WaitForSeconds (5);
+		this.isOnFire = false;
+		if (this.onfired != null) {
+			Destroy (this.onfired);
+		}
 	}
 }

@@ -95,6 +95,8 @@ public class GameData {
 		isLock = isEnd = isWin = isFail = false;
 		timeelaspe = nShoot = enemyKilled = levelGold = unitScore = otherScore = 0;
 		levelExp = cExp;
+		// Every stage starts on the plain arrow, as TouchScreen and LeftSection do.
+		cArrowType = 1001;
 	}
 
 	/// <summary>

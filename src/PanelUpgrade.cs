@@ -306,7 +306,7 @@ public class PanelUpgrade : MonoBehaviour {
 				str=str.Replace("{0}", curSkill.nAttackPowerValue.ToString());
 				break;
 			case 3:
-				str=str.Replace("{0}", (curSkill.fAttackSpeedValue).ToString("#.1"));
+				str=str.Replace("{0}", (curSkill.fAttackSpeedValue).ToString("0.##"));
 				break;
 			case 4:
 				// The percent rounds down to a multiple of 5 after adding 1, which absorbs float

@@ -211,10 +211,11 @@ public class BattleTests
 		Kit.Clean();
 	}
 
-	[Fact] // arrow choice opens from stage 5 on and pauses; the chosen type is highlighted, shown and shot with its bonus
+	[Fact] // arrow choice opens from stage 5 on and pauses; the chosen type is highlighted, shown and shot with its bonus;
+	       // the fire arrow sets a hit monster burning until it dies; a retry starts on the plain arrow
 	public void ArrowTypeIsChosen()
 	{
-		Kit.Game(5, "upstates", "0_0_0#0_4_0#0_0_0#0_0_0");
+		Kit.Game(5, "upstates", "0_0_0#0_4_3#0_0_0#0_0_0");
 		Assert.False(Kit.Shown("leftsection/frame1/lock"));
 		Driver.Click("leftsection");
 		Assert.Equal(0, Time.timeScale);
@@ -242,6 +243,24 @@ public class BattleTests
 		Assert.Equal(Skill(1, "attack") * (1 + Skill(4, "lightning")), Hurt(zombie), 3);
 		Driver.Click("leftsection");	// reopened: the stored type is highlighted
 		Assert.Equal(new[] { off, off, on, off }, Colors());
+		Driver.Click("1004");
+		Driver.Click("btnClose");
+		var burning = Spawn(1, 3);
+		burning.SendMessage("hurtByWeapon", 1001);
+		float hit = Hurt(burning);
+		Assert.NotNull(burning.transform.Find("magic_fire_small(Clone)"));
+		Driver.Wait(0.45f);
+		Assert.Equal(hit + Skill(1, "attack") * Skill(3, "fire"), Hurt(burning), 3);
+		burning.SendMessage("hurt", 9999f);
+		Driver.Wait(0.02f);
+		Assert.Null(burning.transform.Find("magic_fire_small(Clone)"));
+		Driver.Click("btnpause");
+		Driver.Click("btnRetry");
+		Driver.Wait(1.1f);
+		LevelGenerator.Instance.StopAllCoroutines();
+		var plain = Spawn(1, 3);
+		plain.SendMessage("hurtByWeapon", 1001);
+		Assert.Equal(Skill(1, "attack"), Hurt(plain), 3);
 		Kit.Clean();
 	}
 
@@ -337,7 +356,7 @@ public class BattleTests
 		Kit.Clean();
 	}
 
-	[Theory] // arrows: attack power row (level 0 reads row 1) raised by the chosen type's bonus when its level is above 0; spells by their slot level
+	[Theory] // arrows: attack power row (level 0 reads row 1) raised by the chosen type's bonus when its level is above 0; burn ticks; spells by their slot level
 	[InlineData("0_3_0#2_4_6#0_0_0#3_0_5")]
 	[InlineData("0_0_0#0_0_0#0_0_0#0_7_0")]
 	public void WeaponDamage(string upstates)
@@ -355,7 +374,8 @@ public class BattleTests
 			[(2002, 1001)] = Row(up[9], "iceDamage"), [(2102, 1001)] = Row(up[9], "iceDamage"),
 			[(2003, 1001)] = Row(up[10], "fireDamage"), [(2103, 1001)] = Row(up[10], "fireDamage"),
 			[(2004, 1001)] = Row(up[11], "lightningDamage"), [(2104, 1001)] = Row(up[11], "lightningDamage"),
-			[(88, 1001)] = 0 };	// an id of no weapon does nothing
+			[(7, 1001)] = 0 };	// an id of no weapon does nothing
+		if (up[5] > 0) expected[(88, 1001)] = arrow * Row(up[5], "fire");	// a burn tick: the fire-arrow part
 		foreach (var c in expected) {
 			Kit.Data.cArrowType = c.Key.type;
 			var m = Spawn(11, 0);

@@ -358,15 +358,25 @@ public class CombatTests
 
 	// ---- 10. bosses ----
 
-	[Fact] // Boss_Eye stands at x 7 and summons small eyes (monster 1011) that lunge at the wall; killing it kills every enemy and wins
+	[Fact] // Boss_Eye stands at x 7; in a rage it reddens, grows 1.3 times, rushes to x -4 hurting the wall and comes back
+	       // to its size; it summons small eyes (monster 1011) that lunge at the wall; killing it kills every enemy and wins
 	public void EyeBossSummonsAndFalls()
 	{
 		Quiet(5);
+		UnityEngine.Random.InitState(21);	// the first special is the rage
 		var boss = LevelGenerator.Instance.createZombie(1001).GetComponent<EnemyBase>();
+		var sp = boss.GetComponent<SpriteRenderer>();
+		Vector3 size = boss.transform.localScale;
+		float start = D.life, red = 1, left = 7;
+		Assert.True(Until(() => { (red, left) = (Math.Min(red, sp.color.g), Math.Min(left, boss.transform.position.x)); return D.life < start; }, 3));
+		Assert.Equal(start - Int(Kit.Row("csv/monster", 1001)[2]), D.life);
+		Assert.True(red < 0.51f && boss.transform.localScale == size * 1.3f && left == -4);
+		UnityEngine.Random.InitState(1);	// the next the summoning
+		Assert.True(Until(() => boss.transform.localScale == size, 5));
 		var zombie = Spawn(1, 3);
 		Assert.True(Until(() => Clones<Boss_EyeSmall>().Length > 0, 7));
 		Driver.Wait(0.02f);
-		Assert.InRange(boss.transform.position.x, 6.8f, 7);
+		Assert.InRange(boss.transform.position.x, 6.5f, 7);
 		Assert.Equal(-1.25f, boss.transform.position.y);
 		var eye = Clones<Boss_EyeSmall>()[0];
 		Assert.Equal(1011, eye.nIndex);
@@ -385,7 +395,8 @@ public class CombatTests
 		Kit.Clean();
 	}
 
-	[Fact] // Boss_Snowman throws snowballs that land as small snowmen (monster 1012) and charges the wall as a ball; killing it kills every enemy and wins
+	[Fact] // Boss_Snowman throws a snowball at every throw trigger, landing as small snowmen (monster 1012), and charges the
+	       // wall as a ball; killing it kills every enemy and wins
 	public void SnowmanThrowsAndCharges()
 	{
 		Quiet(11);
@@ -395,11 +406,20 @@ public class CombatTests
 		int charge = Int(Kit.Row("csv/monster", 1002)[2]);
 		var ball = boss.transform.Find("myball").GetComponent<SpriteRenderer>();
 		snowmansmall small = null;
+		var balls = new HashSet<stone_snow>();
+		var anim = boss.GetComponent<Animator>();
+		int throws = 0;
+		float due = float.MaxValue;	// a throw trigger owes a snowball within a second; a repeat before it joins it
 		bool thrown = false, charged = false, rolled = false;
-		for (float t = 0; t < 60 && !(small != null && charged); t += 0.02f) {
+		for (float t = 0; t < 60 && !(small != null && charged && t > 35); t += 0.02f) {
 			float life = D.life, hp = boss.getHp();
+			int had = balls.Count;
 			Driver.Wait(0.02f);
 			thrown |= Clones<stone_snow>().Any(s => !s.GetComponent<Rigidbody2D>().isKinematic);
+			balls.UnionWith(Clones<stone_snow>());
+			if (balls.Count > had) due = float.MaxValue;
+			if (anim.Triggers.Count(n => n == "throw") > throws) (throws, due) = (anim.Triggers.Count(n => n == "throw"), Math.Min(due, t + 1));
+			Assert.True(t < due, "no snowball for the throw before " + t);
 			small = small ?? Clones<snowmansmall>().FirstOrDefault();
 			if (!rolled && ball.color.a == 1) {	// the ball takes no harm
 				rolled = true;

@@ -44,6 +44,7 @@ public class PanelTests
 	[InlineData(7, 3, 1000, "Spell cooldown -15%")]
 	[InlineData(10, 10, 1000, "Damage: 120\nTime: 20")]
 	[InlineData(4, 3, 0, "Ice arrow damage +30%")]
+	[InlineData(3, 3, 1000, "Shot interval: 0.8s")]
 	public void SkillLevelRules(int skill, int level, int gold, string stat)
 	{
 		var states = new int[12];

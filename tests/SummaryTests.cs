@@ -87,8 +87,8 @@ public class SummaryTests
 		Assert.Equal(0, Time.timeScale);
 		Driver.Wait(1);
 		Assert.Equal(1f, Kit.Find("PanelSetting/bg").transform.position.y);
-		Assert.Equal(new[] { "setting", "setMusic", "setSfx", "btnResume", "btnTutorial" }.Select(Kit.Lang),
-			Shown("setTitle", "setMusic", "setSfx", "btnResume/Text", "btnTutor/Text"));
+		Assert.Equal(new[] { "setting", "setMusic", "setSfx", "btnResume", "btnTutorial", "btnLevelMenu" }.Select(Kit.Lang),
+			Shown("setTitle", "setMusic", "setSfx", "btnResume/Text", "btnTutor/Text", "btnLevel/Text"));
 		Driver.Click("musicoff");
 		Assert.True(Kit.Music == null && Pref("sound") == 1);
 		Driver.Click("musicon");

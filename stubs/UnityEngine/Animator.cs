@@ -9,8 +9,10 @@ namespace UnityEngine
 		struct ClipEvent { public string trigger, message; public float seconds; }
 
 		List<ClipEvent> events = new List<ClipEvent>();
-		string pendingMessage;
+		string pendingTrigger, pendingMessage;
 		float pendingLeft;
+		// triggers set while another's event was pending, one per name: each plays after the one before it
+		List<string> held = new List<string>();
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 
 		public float speed { get; set; } = 1;
@@ -23,9 +25,15 @@ namespace UnityEngine
 		public void SetTrigger(string name)
 		{
 			Triggers.Add(name);
-			if (pendingMessage != null || !isActiveAndEnabled) return;
-			foreach (ClipEvent e in events)
-				if (e.trigger == name) { pendingMessage = e.message; pendingLeft = e.seconds; break; }
+			if (!isActiveAndEnabled || !events.Exists(e => e.trigger == name)) return;
+			if (pendingMessage == null) Play(name);
+			else if (name != pendingTrigger && !held.Contains(name)) held.Add(name);
+		}
+
+		void Play(string trigger)
+		{
+			ClipEvent e = events.Find(c => c.trigger == trigger);
+			(pendingTrigger, pendingMessage, pendingLeft) = (trigger, e.message, e.seconds);
 		}
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) { float value; floats.TryGetValue(name, out value); return value; }
@@ -33,6 +41,7 @@ namespace UnityEngine
 		protected internal override void CopyFrom(Component source)
 		{
 			pendingMessage = null;
+			held.Clear();
 			Triggers.Clear();
 			speed = 1;   // runtime state, as in the engine
 		}
@@ -47,6 +56,7 @@ namespace UnityEngine
 				if (a.pendingLeft > 1e-5f) continue;
 				string message = a.pendingMessage;
 				a.pendingMessage = null;
+				if (a.held.Count > 0) { a.Play(a.held[0]); a.held.RemoveAt(0); }
 				a.gameObject.SendMessage(message, SendMessageOptions.DontRequireReceiver);
 			}
 		}
