@@ -147,8 +147,9 @@ static class GameScene
 		var pause = ui.panelPause = Make("PanelPause", canvas).Active(false);
 		var pp = pause.Add<PanelPause>();
 		pp.pauseTitle = MakeText("pauseTitle", pause, "", 0, 2);
-		var resume = MakeLabelButton("btnResume", pause, pp.OnClick, "Resume", 0, 1);
-		pp.btnResume = Label(MakeLabelButton("btnRetry", pause, pp.OnClick, "", 0, 0));
+		var resume = MakeLabelButton("btnResume", pause, pp.OnClick, "", 0, 1);
+		pp.btnResume = Label(resume);
+		MakeLabelButton("btnRetry", pause, pp.OnClick, "Retry", 0, 0);
 		pp.btnLevelMenu = Label(MakeLabelButton("btnLevel", pause, pp.OnClick, "", 0, -1));
 
 		var setting = Make("PanelSetting", canvas).Active(false);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 
@@ -156,8 +157,8 @@ public class DBTableManager : Singleton<DBTableManager>
         string strPrefab = System.Convert.ToString(str[1]);
         int attack = System.Convert.ToInt32(str[2]);
         int hp = System.Convert.ToInt32(str[3]);
-        float speed = System.Convert.ToSingle(str[4]);
-        float delay = System.Convert.ToSingle(str[5]);
+        float speed = System.Convert.ToSingle(str[4], CultureInfo.InvariantCulture);
+        float delay = System.Convert.ToSingle(str[5], CultureInfo.InvariantCulture);
 
         defineSurppoters.Add(nHeroType, new DefineSurppoter()
         {
@@ -190,7 +191,7 @@ public class DBTableManager : Singleton<DBTableManager>
             prop.nRegenPrice = System.Convert.ToInt32(str[i * 6 + 3]);
             prop.nAttack = System.Convert.ToInt32(str[i * 6 + 4]);
             prop.nHP = System.Convert.ToInt32(str[i * 6 + 5]);
-            prop.fMove = System.Convert.ToSingle(str[i * 6 + 6]);
+            prop.fMove = System.Convert.ToSingle(str[i * 6 + 6], CultureInfo.InvariantCulture);
             tempDefine.Add(i, prop); 
         }
 
@@ -227,11 +228,11 @@ public class DBTableManager : Singleton<DBTableManager>
         int arrowBonusPrice = System.Convert.ToInt32(str[1]);
         int arrowBonusValue = System.Convert.ToInt32(str[2]);
         int hpBonusPrice = System.Convert.ToInt32(str[3]);
-        float hpBonusValue = System.Convert.ToSingle(str[4]);
+        float hpBonusValue = System.Convert.ToSingle(str[4], CultureInfo.InvariantCulture);
         int armorPrice = System.Convert.ToInt32(str[5]);
-        float armorValue = System.Convert.ToSingle(str[6]);
+        float armorValue = System.Convert.ToSingle(str[6], CultureInfo.InvariantCulture);
         int guidePrice = System.Convert.ToInt32(str[7]);
-        float guideValue = System.Convert.ToSingle(str[8]);
+        float guideValue = System.Convert.ToSingle(str[8], CultureInfo.InvariantCulture);
 
         defineRescueSkills.Add(level, new DefineRescueSkill()
         {
@@ -301,25 +302,25 @@ public class DBTableManager : Singleton<DBTableManager>
         int attackValue = System.Convert.ToInt32(str[4]);
 
         int speedPrice = System.Convert.ToInt32(str[5]);
-        float speedValue = System.Convert.ToSingle(str[6]);
+        float speedValue = System.Convert.ToSingle(str[6], CultureInfo.InvariantCulture);
 
         int damagePrice = System.Convert.ToInt32(str[7]);
-        float damageValue = System.Convert.ToSingle(str[8]);
+        float damageValue = System.Convert.ToSingle(str[8], CultureInfo.InvariantCulture);
 
         int firePrice = System.Convert.ToInt32(str[9]);
-        float fireValue = System.Convert.ToSingle(str[10]);
+        float fireValue = System.Convert.ToSingle(str[10], CultureInfo.InvariantCulture);
 
         int lightingPrice = System.Convert.ToInt32(str[11]);
-        float lightingValue = System.Convert.ToSingle(str[12]);
+        float lightingValue = System.Convert.ToSingle(str[12], CultureInfo.InvariantCulture);
 
         int cooltimePrice = System.Convert.ToInt32(str[13]);
-        float cooltimeValue = System.Convert.ToSingle(str[14]);
+        float cooltimeValue = System.Convert.ToSingle(str[14], CultureInfo.InvariantCulture);
 
         int expBonusPrice = System.Convert.ToInt32(str[15]);
-        float expBonusValue = System.Convert.ToSingle(str[16]);
+        float expBonusValue = System.Convert.ToSingle(str[16], CultureInfo.InvariantCulture);
 
         int getCoinPrice = System.Convert.ToInt32(str[17]);
-        float getCoinValue = System.Convert.ToSingle(str[18]);
+        float getCoinValue = System.Convert.ToSingle(str[18], CultureInfo.InvariantCulture);
 
         int iceMagicPrice = System.Convert.ToInt32(str[19]);
         int iceMagicDamage = System.Convert.ToInt32(str[20]);
@@ -406,7 +407,7 @@ public class DBTableManager : Singleton<DBTableManager>
         string strPrefab = System.Convert.ToString(str[1]);
         int attack = System.Convert.ToInt32(str[2]);
         int hp = System.Convert.ToInt32(str[3]);
-        float speed = System.Convert.ToSingle(str[4]);
+        float speed = System.Convert.ToSingle(str[4], CultureInfo.InvariantCulture);
         int rewardScore = System.Convert.ToInt32(str[5]);
         int rewardCoin = System.Convert.ToInt32(str[6]);
         int rewardRage = System.Convert.ToInt32(str[7]);

@@ -66,9 +66,8 @@ public class Hero1 : SurppoterBase
                 spriteRenderer.flipX = false;
             }
             bullet.GetComponent<Hero1bullet>().init("enemy", damage);
-            // DOMove takes an absolute position, so the bullet flies to a point twelve units out
-            // along the direction from the world origin, not from the hero.
-            bullet.transform.DOMove(forwad * 12, 1);
+            // DOMove takes an absolute position: the bullet flies twelve units on from its spawn point.
+            bullet.transform.DOMove(bullet.transform.position + forwad * 12, 1);
 
         }
     }

@@ -191,10 +191,12 @@ public class LevelGenerator : MonoBehaviour {
     while (cLevelRound < cLevelRoundMax) {
 
       strValue = cLevelEnemyType[cLevelRound];
-      // An empty type string skips the row with no wait; lanes 2 to 4 have no such check, so an
-      // empty cell there reaches int.Parse and throws.
+      // An empty type string skips the row with no wait; lanes 2 to 4 do the same.
       if (strValue.Length <= 0) {
         cLevelRound++;
+        if(cLevelRound >= cLevelRoundMax) {
+          GameData.getInstance().isEnd = true;
+        }
         continue;
       }
 
@@ -265,6 +267,11 @@ public class LevelGenerator : MonoBehaviour {
 
     while (cLevelRound2 < cLevelRoundMax2) {
 
+      if (cLevelEnemyType2[cLevelRound2].Length <= 0) {
+        cLevelRound2++;
+        continue;
+      }
+
       genGap2 = cLevelEnemyGenInfos2[cLevelRound2].time_gap + Random.Range(-0.2f, 0.5f);
       nLoop = cLevelEnemyGenInfos2[cLevelRound2].round_number;
 
@@ -312,6 +319,11 @@ public class LevelGenerator : MonoBehaviour {
 
     while (cLevelRound3 < cLevelRoundMax3) {
 
+      if (cLevelEnemyType3[cLevelRound3].Length <= 0) {
+        cLevelRound3++;
+        continue;
+      }
+
       genGap3 = cLevelEnemyGenInfos3[cLevelRound3].time_gap + Random.Range(-0.2f, 0.5f);
       nLoop = cLevelEnemyGenInfos3[cLevelRound3].round_number;
 
@@ -358,6 +370,11 @@ public class LevelGenerator : MonoBehaviour {
 
 
     while (cLevelRound4 < cLevelRoundMax4) {
+
+      if (cLevelEnemyType4[cLevelRound4].Length <= 0) {
+        cLevelRound4++;
+        continue;
+      }
 
       genGap4 = cLevelEnemyGenInfos4[cLevelRound4].time_gap + Random.Range(-0.2f, 0.5f);
       nLoop = cLevelEnemyGenInfos4[cLevelRound4].round_number;

@@ -70,10 +70,10 @@ public class LevelMenu : MonoBehaviour {
     void CheckLevelBtn() {
         btnNext.SetActive(true);
         btnPrev.SetActive(true);
-        // else-if means with a single page only Prev is hidden and Next stays visible.
         if (nCurrentLevelPannel <= 0) {//첫페이지
             btnPrev.SetActive(false);
-        }else if(nCurrentLevelPannel >= (levelPannels.Length-1)) {//마지막페이지
+        }
+        if(nCurrentLevelPannel >= (levelPannels.Length-1)) {//마지막페이지
             btnNext.SetActive(false);
         }
     }
@@ -110,8 +110,6 @@ public class LevelMenu : MonoBehaviour {
         // star is always 0 here, so this is the plain sum of all saved stars, e.g. "3_2_0" gives
         // 5.
         GameData.getInstance().myStar = sumStar - star;
-        // This overwrite replaces the computed sum with a fixed 100.
-        GameData.getInstance().myStar = 100; //spend test
 
         if (GameManager.instance != null)
             GameManager.instance.GetComponent<AndroidAdMobBanner>().HideBanner();

@@ -15,7 +15,7 @@ public class PanelPause : MonoBehaviour {
 	void Start()
 	{
 		pauseTitle.text	   = Localization.Instance.GetString("pauseTitle");
-		btnResume.text	   = Localization.Instance.GetString("btnRetry");
+		btnResume.text	   = Localization.Instance.GetString("btnResume");
 		btnLevelMenu.text  = Localization.Instance.GetString("btnLevelMenu");
 	}
 	

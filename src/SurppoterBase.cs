@@ -278,6 +278,8 @@ public class SurppoterBase : MonoBehaviour {
 
 					if(this.target == null) {
 						this.target = e.gameObject;
+						// The range check below then attacks, or moves on when out of reach.
+						this.canAttack = true;
 					} else {
 						float oldDis = (this.target.GetComponent<EnemyBase>().center.position - this.transform.position).magnitude;
 						float newDis = ((e.GetComponent<EnemyBase>().center.position)- this.transform.position).magnitude;
@@ -285,8 +287,6 @@ public class SurppoterBase : MonoBehaviour {
 						if(newDis < oldDis) {
 							this.target = e.gameObject;
 
-							// canAttack and movement are only re-enabled when a closer enemy
-							// replaces the first candidate, not for the first one found.
 							this.canAttack = true;
 
 							if (!this.canmove) {
@@ -492,7 +492,7 @@ public class SurppoterBase : MonoBehaviour {
 	}
 
 	 /// <summary>
-	 /// Returns -1 for equal distances, so equal-distance pairs have no stable order.
+	 /// Nearer first; equal distances compare as 0.
 	 /// </summary>
 	 protected int CompareCondition(GameObject enemy1, GameObject enemy2)
     {
@@ -502,10 +502,11 @@ public class SurppoterBase : MonoBehaviour {
         {
             return 1;
         }
-        else
+        else if (d1 < d2)
         {
             return -1;
         }
+        return 0;
     }
 
 	public float getHp() {

@@ -29,6 +29,7 @@ public class TouchLevel : MonoBehaviour {
     }
 
     private Vector3 touchPosWorld;
+    private bool pulsing;
 
     void Start () { }
     private TouchPhase touchPhase = TouchPhase.Ended;
@@ -53,8 +54,9 @@ public class TouchLevel : MonoBehaviour {
     {
         // While GameData is locked, map taps are ignored entirely, including the pulse animation.
         if (GameData.getInstance().isLock) return;
-        if (touchedObject == gameObject)
+        if (touchedObject == gameObject && !pulsing)
         {
+            pulsing = true;
             var sequence = DOTween.Sequence();
             var tt = gameObject.transform.localScale;
             // Pulses the marker to double size and back over 0.6 seconds, and loads the stage only
@@ -64,6 +66,7 @@ public class TouchLevel : MonoBehaviour {
             
             sequence.OnComplete(() =>
             {
+                pulsing = false;
                 loadGame(touchedObject);
             });
             sequence.Play();

@@ -179,8 +179,8 @@ public class Wall : MonoBehaviour
 	{
 		GameData gd = GameData.getInstance ();
 
-        // 升级
-        if (gd.levelExp >= levelupEXP) {
+        // 升级 (none past the last level of csv/level)
+        if (gd.levelExp >= levelupEXP && gd.myLevel < Singleton<DBTableManager>.Instance.defineLevels.Count) {
             gd.myLevel++;
             if (gd.myLevel > Singleton<DBTableManager>.Instance.defineLevels.Count)
             {

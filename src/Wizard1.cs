@@ -34,8 +34,8 @@ public class Wizard1 : SurppoterBase {
 	public override void moveUpdate() {
 		if(this.target !=null)	 {
 			float dirX = this.target.transform.position.x - this.transform.position.x;
-			// When dirX or dirY is 0 this divides 0 by 0 and gives NaN.
-			float signX = dirX / Mathf.Abs (dirX);
+			// A target straight above or below gives no horizontal step rather than 0 / 0.
+			float signX = dirX == 0 ? 0 : dirX / Mathf.Abs (dirX);
 			float dirY = this.target.transform.position.y - this.transform.position.y;
 			float signY = dirY / Mathf.Abs (dirY);
 
@@ -45,9 +45,9 @@ public class Wizard1 : SurppoterBase {
 				this.spriteRenderer.flipX = false;
 			}
 
-			// Moves horizontally once the target is less than one step above; otherwise closes the
-			// vertical gap first.
-			if (dirY < this.speed) {
+			// Moves horizontally once the target is less than one step above or below; otherwise
+			// closes the vertical gap first.
+			if (Mathf.Abs (dirY) < this.speed) {
 				transform.Translate (new Vector3 (signX * this.speed, 0.0f, 0.0f));
 			} else {
 				transform.Translate (new Vector3 (0.0f, signY * this.speed, 0.0f));

@@ -147,6 +147,20 @@ public class BattleTests
 		Kit.Clean();
 	}
 
+	[Fact] // stage 2 with empty cells: lanes 2-4 skip theirs and finish, lane 1's empty last row still ends the stage
+	public void EmptyCellsAreSkipped()
+	{
+		Kit.Play(2);
+		LevelGenerator.Instance.StopAllCoroutines();
+		var stage = Singleton<DBTableManager>.Instance.defineStages[2];
+		stage[1].strMobTypes2 = stage[1].strMobTypes3 = stage[1].strMobTypes4 = stage[2].strMobTypes1 = "";
+		LevelGenerator.Instance.SendMessage("generate");
+		var spawns = Watch(16);
+		Assert.True(Kit.Data.isEnd && LevelGenerator.Instance.IsAllLevelRoundComplite());
+		Assert.Equal(int.Parse(Kit.Row("csv/stage2", 1)[3]), spawns.Count);
+		Kit.Clean();
+	}
+
 	[Fact] // stage 27 row 1: each of the four lanes spawns from its own cell at 2 s, lane 1 min..max of them 0.3 apart
 	public void EachLaneSpawnsItsCell()
 	{

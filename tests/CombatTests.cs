@@ -154,7 +154,7 @@ public class CombatTests
 
 	// ---- 7. heroes ----
 
-	[Fact] // level 0 is locked; an unlocked hero waits for gold, cools down by its upgrade row, summons for its price (saved) at its point, fights the nearest enemy left of x = 6; its button waits while it lives
+	[Fact] // level 0 is locked; an unlocked hero waits for gold, cools down by its upgrade row, summons for its price (saved) at its point, fights the nearest enemy left of x = 6, idles, then fights a lone one; its button waits while it lives
 	public void HeroSummonsAndFights()
 	{
 		var row = HeroRow(2, 10);
@@ -193,6 +193,8 @@ public class CombatTests
 		Assert.True(far.transform.position.x > 6 && far.getHp() == Int(Kit.Row("csv/monster", 8)[3]));
 		Assert.Equal(x, hero.transform.position.x);
 		Assert.True(D.enemyKilled == 2 && Fill("gauge2") == 1);
+		far.transform.position = new Vector3(1, -2.06f, 0);	// the only enemy, now in reach: the idle hero goes for it
+		Assert.True(Until(() => far.getHp() < Int(Kit.Row("csv/monster", 8)[3]), 5), "idle hero ignores its only target");
 		hero.SendMessage("hurt", new float[] { 9999, 0, 0 });
 		Driver.Wait(2.5f);
 		Assert.True(hero == null);
@@ -201,15 +203,15 @@ public class CombatTests
 		Kit.Clean();
 	}
 
-	[Theory] // Hero1 stands and fires a bullet, Hero3 stands and strikes its target where it is, Hero5 stands and lobs a bomb that bursts
-	[InlineData(1, "hero1bullet(Clone)")]
-	[InlineData(3, "hero3bulleteffect(Clone)")]
-	[InlineData(5, "hero5bomb(Clone)")]
-	public void StandingHeroes(int n, string shot)
+	[Theory] // Hero1 stands and fires a bullet along its line to the target (up right), Hero3 stands and strikes its target where it is, Hero5 stands and lobs a bomb that bursts
+	[InlineData(1, "hero1bullet(Clone)", 4)]
+	[InlineData(3, "hero3bulleteffect(Clone)", -1.2f)]
+	[InlineData(5, "hero5bomb(Clone)", -1.2f)]
+	public void StandingHeroes(int n, string shot, float y)
 	{
 		var row = HeroRow(n, 10);
 		Quiet(2, "Hero" + n + "_Level", 10, "gold", (int)row[2]);
-		var target = Spawn(8, 1, -1.2f);
+		var target = Spawn(8, 1, y);
 		float hp = target.getHp();
 		Assert.True(Until(() => Kit.Shown("pricebg" + n), row[1] + 1));
 		Driver.Click("btnHero" + n);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,11 +9,15 @@ public class DataTests
 {
 	static IEnumerable<int> Keys<T>(Dictionary<int, T> d) { return d.Keys.OrderBy(k => k); }
 
-	[Fact] // the tables the game starts with hold every row of the built files, and survive a scene load
+	[Fact] // the tables the game starts with hold every row of the built files (decimals read with a point on a
+	       // comma-decimal device), and survive a scene load
 	public void LoadsEveryTable()
 	{
-		Kit.Boot();
-		var db = Singleton<DBTableManager>.Instance;
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		DBTableManager db;
+		try { Kit.Boot(); db = Singleton<DBTableManager>.Instance; } finally { CultureInfo.CurrentCulture = culture; }
+		Assert.Equal(float.Parse(Kit.Row("csv/hero", 1000)[4], CultureInfo.InvariantCulture), db.defineSurppoters[1000].speed);
 		Assert.Equal(Enumerable.Range(1, 57), Keys(db.defineStages));
 		foreach (var stage in db.defineStages)
 			Assert.Equal(Enumerable.Range(1, Kit.Csv("csv/stage" + stage.Key).Length), Keys(stage.Value));

@@ -66,7 +66,7 @@ public class MenuTests
 		Kit.Clean();
 	}
 
-	[Fact] // markers up to levelPassed open with their saved stars, later ones locked; the player level shows
+	[Fact] // markers up to levelPassed open with their saved stars (summed), later ones locked; the player level shows
 	public void MapShowsProgress()
 	{
 		Kit.LevelMenu("levelPassed", 2, "levelStars", "3_1_0_2", "myLevel", 7);
@@ -77,6 +77,7 @@ public class MenuTests
 		Assert.False(Kit.Shown("stage_3") || Kit.Shown("roadmark_3"));
 		Assert.True(Kit.Shown("lock_3") && Kit.Shown("lock_10"));
 		Assert.Equal("lv7", Kit.Text("txtMyLevel"));
+		Assert.Equal(6, Kit.Data.myStar);
 		Kit.Clean();
 	}
 

@@ -50,8 +50,8 @@ public class SummaryTests
 		Kit.Game(2);
 		Driver.Click("btnpause");
 		Assert.Equal(0, Time.timeScale);
-		Assert.Equal(new[] { Kit.Lang("pauseTitle"), Kit.Lang("btnRetry"), Kit.Lang("btnLevelMenu") },
-			Shown("pauseTitle", "btnRetry/Text", "btnLevel/Text"));
+		Assert.Equal(new[] { Kit.Lang("pauseTitle"), Kit.Lang("btnResume"), Kit.Lang("btnRetry"), Kit.Lang("btnLevelMenu") },
+			Shown("pauseTitle", "btnResume/Text", "btnRetry/Text", "btnLevel/Text"));
 		int t = Kit.Data.timeelaspe;
 		Driver.Wait(2);
 		Assert.Equal(t, Kit.Data.timeelaspe);
