@@ -23,7 +23,6 @@ public class Archer1 : SurppoterBase
         _stone.transform.Translate(0f, 0.3f, 0f);
         // Turning off kinematic lets the force below move the spawned bomb.
         _stone.GetComponent<Rigidbody2D>().isKinematic = false;
-        var dis = Mathf.Abs(enemyDis * 100f);
         // The throw force is fixed and does not scale with the distance to the enemy.
         _stone.GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector3(200f, 200f, 0f), Vector3.left / 10f);
     }

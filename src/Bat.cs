@@ -28,8 +28,6 @@ public class Bat : EnemyBase {
 		ston.transform.Translate(0, 0.3f, 0);
 		ston.GetComponent<Rigidbody2D>().isKinematic = false;
 		
-		float tmpenemyDis = Mathf.Abs(enemyDis * 100);
-		
 		// Applying the force off centre also makes the acid stone spin.
 		ston.GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector3(-200, 200, 0), Vector3.right/10); //增加一个旋转速度
 	}

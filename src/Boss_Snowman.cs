@@ -124,7 +124,6 @@ using DG.Tweening;
 			ball.transform.Translate (0, 1, 0);
 			ball.tag = "enemy";
 			ball.GetComponent<Rigidbody2D>().isKinematic = false;
-			float add = Mathf.Abs (enemyDis * 300);
 			ball.GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector3(-120 - UnityEngine.Random.Range(-50,50),400+UnityEngine.Random.Range(-50,50),0), Vector3.left/10);
 		}
 		IEnumerator rest(){

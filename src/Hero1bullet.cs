@@ -42,7 +42,6 @@ public class Hero1bullet : MonoBehaviour
         GameObject hit = collider.gameObject;
         if (hit.tag == targetTag)
         {
-            float[] _damage = new float[] { 50,transform.position.x,transform.position.y};
             // Enemies already at zero health are passed through, so the bullet stays alive for the
             // next one.
             if (targetTag.Equals("enemy")&& hit.GetComponent<EnemyBase>().getHp()>0)

@@ -100,16 +100,13 @@ public class LevelMenu : MonoBehaviour {
 
     void initView() {//Dictionary
 
-        int star = 0;
         int sumStar = 0;
 
         for (int i = 0; i < GameData.getInstance().levelStars.Length; i++) {
             sumStar += int.Parse(GameData.getInstance().levelStars[i]);
         }
 
-        // star is always 0 here, so this is the plain sum of all saved stars, e.g. "3_2_0" gives
-        // 5.
-        GameData.getInstance().myStar = sumStar - star;
+        GameData.getInstance().myStar = sumStar;
 
         if (GameManager.instance != null)
             GameManager.instance.GetComponent<AndroidAdMobBanner>().HideBanner();

@@ -310,10 +310,9 @@ public class PanelHero : MonoBehaviour
 
 		txtAttNum.text  = ntempAttack.ToString();
 		txtHPNum.text   = ntempHP.ToString();
-		int nMove = 1;
 		// Rounds the move value down to a multiple of 10 after scaling by 1000; e.g. fMove 0.0456
 		// gives (45+1)/10*10 = 40.
-		nMove = (int)(heroLevel.fMove*1000 + 1) / 10 * 10;
+		int nMove = (int)(heroLevel.fMove*1000 + 1) / 10 * 10;
 		txtMoveNum.text = nMove.ToString();
 	}
 

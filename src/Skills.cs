@@ -89,9 +89,8 @@ public class FireMagic : MonoBehaviour
         {
             // This ticks every 0.5 s; the loop ends only when the object is destroyed.
             yield return new WaitForSeconds(0.5f);
-            Collider2D[] ray2ds = null;
             // The damage box is 0.4 wide and spans 0.3 to 1.0 above the fire's origin.
-            ray2ds = Physics2D.OverlapAreaAll(new Vector2(transform.position.x - 0.2f, transform.position.y + 0.3f), new Vector2(transform.position.x + 0.2f, transform.position.y + 1f));
+            Collider2D[] ray2ds = Physics2D.OverlapAreaAll(new Vector2(transform.position.x - 0.2f, transform.position.y + 0.3f), new Vector2(transform.position.x + 0.2f, transform.position.y + 1f));
             foreach (Collider2D collider in ray2ds)
             {
                 if (collider.tag == "enemy")

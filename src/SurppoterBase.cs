@@ -332,8 +332,6 @@ public class SurppoterBase : MonoBehaviour {
 				//按与base之间的距离升序排序
 				enemys.Sort(CompareCondition);
 
-				bool hasEnemyNearBy = false;
-
 				GameObject goo=null;
 
 				for (int i = 0; i < enemys.Count; i++) {
@@ -346,7 +344,6 @@ public class SurppoterBase : MonoBehaviour {
 							// Ignores hits within detectDisMin of the unit; with the default 0
 							// only an exact overlap is skipped.
 							if (Mathf.Abs (enemyDis) > detectDisMin) {		
-								hasEnemyNearBy = true;
 								goo = go;		
 								break;
 							}

@@ -71,8 +71,7 @@ public class SurppoterButton : MonoBehaviour {
 			coolTimeGaugeImage.fillAmount = 1;
 			priceText.transform.parent.gameObject.SetActive (false);
 		} else {
-			float tempTime = 0.2f;
-			fTime -= tempTime;
+			fTime -= 0.2f;
 			if (fTime < 0) {
 				fTime = 0;
 			}

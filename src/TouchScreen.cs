@@ -69,8 +69,6 @@ public class TouchScreen : MonoBehaviour {
                 RaycastHit2D hitInformation = Physics2D.Raycast(touchPosWorld2D, Camera.main.transform.forward);
                 if (hitInformation.collider != null)
                 {
-                    GameObject touchedObject = hitInformation.transform.gameObject;
-
                     // Aiming uses the raw screen position of the touch; the raycast only requires
                     // that some collider was hit.
                     On_SimpleTap(new Vector2(InputHelper.GetTouches()[0].position.x, InputHelper.GetTouches()[0].position.y));
@@ -88,7 +86,6 @@ public class TouchScreen : MonoBehaviour {
                 RaycastHit2D hitInformation = Physics2D.Raycast(touchPosWorld2D, Camera.main.transform.forward);
                 if (hitInformation.collider != null)
                 {
-                    GameObject touchedObject = hitInformation.transform.gameObject;
                     HandleOn_TouchDown(new Vector2(InputHelper.GetTouches()[0].position.x, InputHelper.GetTouches()[0].position.y));
                 }
             }

@@ -155,7 +155,7 @@ public class Wall : MonoBehaviour
 		// Only heavy hits of 100 or more shake the camera; resetPos puts it back at the spot saved
 		// in Start.
 		if (cHurtInfo [0] >= 100) {
-			DG.Tweening.Tweener tw = Camera.main.DOShakePosition (0.7f, 3f, 10, 90).OnComplete (resetPos);
+			Camera.main.DOShakePosition (0.7f, 3f, 10, 90).OnComplete (resetPos);
 		}
 
 		// Life is clamped at zero above, so this catches the exact killing blow.
