@@ -23,13 +23,13 @@ public class Bat : EnemyBase {
 	
 	// 攻击伤害
 	public override void attack(){
-		GameObject ston = Instantiate(stone, this.transform.position, Quaternion.identity)as GameObject;
-		ston.GetComponent<stone_W>().init("Player", damage);
-		ston.transform.Translate(0, 0.3f, 0);
-		ston.GetComponent<Rigidbody2D>().isKinematic = false;
+		GameObject acidStone = Instantiate(stone, this.transform.position, Quaternion.identity)as GameObject;
+		acidStone.GetComponent<stone_W>().init("Player", damage);
+		acidStone.transform.Translate(0, 0.3f, 0);
+		acidStone.GetComponent<Rigidbody2D>().isKinematic = false;
 		
 		// Applying the force off centre also makes the acid stone spin.
-		ston.GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector3(-200, 200, 0), Vector3.right/10); //增加一个旋转速度
+		acidStone.GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector3(-200, 200, 0), Vector3.right/10); //增加一个旋转速度
 	}
 	
 	public override void dieAnimEX(){

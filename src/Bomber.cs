@@ -34,12 +34,12 @@ public class Bomber : MonoBehaviour
         // 在地面爆炸
         if (transform.position.y < fOrgY)
         {
-            GameObject acc = Instantiate(acideffect, transform.position + new Vector3(0,0,0), Quaternion.identity) as GameObject;
+            GameObject effect = Instantiate(acideffect, transform.position + new Vector3(0,0,0), Quaternion.identity) as GameObject;
             // Destroy takes effect at the end of the frame, so the effect and sound below still
             // run.
             Destroy(gameObject);
 
-            Destroy(acc, 0.4f);
+            Destroy(effect, 0.4f);
             TDGameManager.getInstance().playSfx("explosion");
         }
     }
@@ -61,9 +61,9 @@ public class Bomber : MonoBehaviour
                 target.gameObject.SendMessage("hurt", damage, SendMessageOptions.DontRequireReceiver);
             }
 
-            GameObject temp1 = Instantiate(acideffect, transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity) as GameObject;
+            GameObject effect = Instantiate(acideffect, transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity) as GameObject;
             Destroy(gameObject);
-            Destroy(temp1, 0.4f);
+            Destroy(effect, 0.4f);
             TDGameManager.getInstance().playSfx("explosion");
         }
     }

@@ -82,8 +82,8 @@ using DG.Tweening;
 					if (!rushCooling) {
 						coolRush();
 					anim.SetTrigger ("revwalk");
-					// Walks 3 units right over 3s at constant speed before calling dm.
-					moving = (transform.DOMoveX (transform.position.x+3, 3f, false)).SetEase (Ease.Linear).OnComplete (dm);
+					// Walks 3 units right over 3s at constant speed before calling rollRush.
+					moving = (transform.DOMoveX (transform.position.x+3, 3f, false)).SetEase (Ease.Linear).OnComplete (rollRush);
 					bossState = state;
 					}
 					break;
@@ -176,21 +176,21 @@ using DG.Tweening;
 			myballsp.DOFade(0,0.3f);
 		}
 		/// <summary>
-		/// Ends the back-off walk: as an invincible rolling ball the boss rushes at its target (dn hits
-		/// it), walks back to here, then dp.
+		/// Ends the back-off walk: as an invincible rolling ball the boss rushes at its target
+		/// (rushHurt hits it), walks back to here, then rushOver.
 		/// </summary>
-		void dm () {
+		void rollRush () {
 			invincible = true;
 			fader1 = sp.DOFade (0, 0.3f);
 			fader2 = myballsp.DOFade (1, 0.3f);
 			GameObject target = cEnemy != null ? cEnemy : GameObject.Find ("wallhitarea");
 			rushseq = DOTween.Sequence ();
-			rushseq.Append (transform.DOMoveX (target.transform.position.x, 1f, false).SetEase (Ease.Linear).OnComplete (dn));
+			rushseq.Append (transform.DOMoveX (target.transform.position.x, 1f, false).SetEase (Ease.Linear).OnComplete (rushHurt));
 			rushseq.Append (transform.DOMoveX (transform.position.x, 3f, false).SetEase (Ease.Linear));
-			rushseq.OnComplete (dp);
+			rushseq.OnComplete (rushOver);
 			rushseq.Play ();
 		}
-		void dn () {
+		void rushHurt () {
 			anim.SetTrigger("revwalk");
 			myballsp.DOFade(0,0.3f);
 			sp.DOFade (1, 0.3f);
@@ -202,7 +202,7 @@ using DG.Tweening;
 			
 			invincible = false;
 		}
-		void dp(){
+		void rushOver(){
 			
 			anim.SetTrigger ("idle"); 
 			bossState = 0;

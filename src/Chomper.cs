@@ -32,10 +32,10 @@ using DG.Tweening;
 			if (isDead) {
 				return;
 			}
-			GameObject shit = Instantiate(acid,transform.position,Quaternion.identity) as GameObject;
-			shit.GetComponent<stone_W>().init("Player",damage);
+			GameObject acidShot = Instantiate(acid,transform.position,Quaternion.identity) as GameObject;
+			acidShot.GetComponent<stone_W>().init("Player",damage);
 			// Acid always travels to x = -9 in one second, whatever the start point.
-			shit.transform.DOMoveX(-9f, 1.0f, false);
+			acidShot.transform.DOMoveX(-9f, 1.0f, false);
 		}
 
 		IEnumerator wait5(){

@@ -208,10 +208,10 @@ public class DBTableManager : Singleton<DBTableManager>
 
 
         // The name is stored as a bare string keyed by column 0, not as a DefineHeroName.
-        int level = System.Convert.ToInt32(str[0]);
+        int id = System.Convert.ToInt32(str[0]);
         string name = System.Convert.ToString(str[1]);
 
-        defineHeroNames.Add(level, name);
+        defineHeroNames.Add(id, name);
     }
 
     void AddDictionaryDefineRescueSkill(string[] str)
@@ -252,12 +252,12 @@ public class DBTableManager : Singleton<DBTableManager>
         if (CheckArray(str))
             return;
 
-        // A rescue description row needs two cells: level key and text.
-        int level = System.Convert.ToInt32(str[0]);
+        // A rescue description row needs two cells: id key and text.
+        int id = System.Convert.ToInt32(str[0]);
         string skillDescript = System.Convert.ToString(str[1]);
 
 
-        defineRescueSkillDescripts.Add(level, new DefineRescueSkillDescript()
+        defineRescueSkillDescripts.Add(id, new DefineRescueSkillDescript()
         {
             strDescript = skillDescript,
         });
@@ -304,14 +304,14 @@ public class DBTableManager : Singleton<DBTableManager>
         int speedPrice = System.Convert.ToInt32(str[5]);
         float speedValue = System.Convert.ToSingle(str[6], CultureInfo.InvariantCulture);
 
-        int damagePrice = System.Convert.ToInt32(str[7]);
-        float damageValue = System.Convert.ToSingle(str[8], CultureInfo.InvariantCulture);
+        int iceArrowPrice = System.Convert.ToInt32(str[7]);
+        float iceArrowValue = System.Convert.ToSingle(str[8], CultureInfo.InvariantCulture);
 
-        int firePrice = System.Convert.ToInt32(str[9]);
-        float fireValue = System.Convert.ToSingle(str[10], CultureInfo.InvariantCulture);
+        int lightingArrowPrice = System.Convert.ToInt32(str[9]);
+        float lightingArrowValue = System.Convert.ToSingle(str[10], CultureInfo.InvariantCulture);
 
-        int lightingPrice = System.Convert.ToInt32(str[11]);
-        float lightingValue = System.Convert.ToSingle(str[12], CultureInfo.InvariantCulture);
+        int fireArrowPrice = System.Convert.ToInt32(str[11]);
+        float fireArrowValue = System.Convert.ToSingle(str[12], CultureInfo.InvariantCulture);
 
         int cooltimePrice = System.Convert.ToInt32(str[13]);
         float cooltimeValue = System.Convert.ToSingle(str[14], CultureInfo.InvariantCulture);
@@ -336,7 +336,7 @@ public class DBTableManager : Singleton<DBTableManager>
 
 
         // Columns 7 and 8 fill the ice arrow fields, 9 and 10 the lightning arrow fields, and 11
-        // and 12 the fire arrow fields. The local names do not match the fields they feed.
+        // and 12 the fire arrow fields.
         defineSkills.Add(level, new DefineSkill()
         {
             nRescueForcePrice = rescuePrice,
@@ -345,12 +345,12 @@ public class DBTableManager : Singleton<DBTableManager>
             nAttackPowerValue = attackValue,
             nAttackSpeedPrice = speedPrice,
             fAttackSpeedValue = speedValue,
-            nIceArrowPrice = damagePrice,
-            fIceArrowValue = damageValue,
-            nLightingArrowPrice = firePrice,
-            fLightingArrowValue = fireValue,
-            nFireArrowPrice = lightingPrice,
-            fFireArrowValue = lightingValue,
+            nIceArrowPrice = iceArrowPrice,
+            fIceArrowValue = iceArrowValue,
+            nLightingArrowPrice = lightingArrowPrice,
+            fLightingArrowValue = lightingArrowValue,
+            nFireArrowPrice = fireArrowPrice,
+            fFireArrowValue = fireArrowValue,
             nSkillCoolTimePrice = cooltimePrice,
             fSkillCoolTimeValue = cooltimeValue,
             nExpBonusPrice = expBonusPrice,
@@ -379,14 +379,14 @@ public class DBTableManager : Singleton<DBTableManager>
         if (CheckArray(str))
             return;
 
-        // A description row needs four cells: level key, name, tip, stat.
-        int level = System.Convert.ToInt32(str[0]);
+        // A description row needs four cells: id key, name, tip, stat.
+        int id = System.Convert.ToInt32(str[0]);
         string skillName = System.Convert.ToString(str[1]);
         string skillTip = System.Convert.ToString(str[2]);
         string skillStat = System.Convert.ToString(str[3]);
 
 
-        defineSkillDescript.Add(level, new DefineSkillDescript()
+        defineSkillDescript.Add(id, new DefineSkillDescript()
         {
             strSkillName = skillName,
             strSkillTip = skillTip,

@@ -28,10 +28,10 @@ public class Hero1bullet : MonoBehaviour
 
     void CheckPos()
     {
-        Vector3 targetPos = Camera.main.WorldToScreenPoint(transform.position);
+        Vector3 screenPos = Camera.main.WorldToScreenPoint(transform.position);
 
         // Screen-space bounds; going past any edge destroys the bullet.
-        if (targetPos.x < 0 || targetPos.x > Screen.width || targetPos.y < 0 || targetPos.y > Screen.height)
+        if (screenPos.x < 0 || screenPos.x > Screen.width || screenPos.y < 0 || screenPos.y > Screen.height)
         {
             Destroy(this.gameObject);
         }

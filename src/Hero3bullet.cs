@@ -25,10 +25,10 @@ public class Hero3bullet : MonoBehaviour
 
     void CheckPos()
     {
-        Vector3 targetPos = Camera.main.WorldToScreenPoint(transform.position);
+        Vector3 screenPos = Camera.main.WorldToScreenPoint(transform.position);
 
         // Destroyed once its screen position falls outside the screen bounds.
-        if (targetPos.x < 0 || targetPos.x > Screen.width || targetPos.y < 0 || targetPos.y > Screen.height)
+        if (screenPos.x < 0 || screenPos.x > Screen.width || screenPos.y < 0 || screenPos.y > Screen.height)
         {
             Destroy(this.gameObject);
         }

@@ -194,7 +194,7 @@ public class PanelUpgrade : MonoBehaviour {
 
 		// Row-major skill number from 1 to 12. Row 2, column 3 gives 3 + 2 + 1 = 6, the fire-arrow
 		// entries.
-		int num = (cRow-1)*3 + (cCol-1) +1;
+		int skillIndex = (cRow-1)*3 + (cCol-1) +1;
 
 		int curLevel = GameData.instance.upstates[cRow-1,cCol-1];
 
@@ -219,7 +219,7 @@ public class PanelUpgrade : MonoBehaviour {
 			nextSkill = Singleton<DBTableManager>.Instance.defineSkills[10];
 		}
 
-		switch (num) {
+		switch (skillIndex) {
 			case 1:
 				cNeedGold = nextSkill.nRescueForcePrice;
 				break;
@@ -274,7 +274,7 @@ public class PanelUpgrade : MonoBehaviour {
 			item.SetActive(false);
 		}
 		// DetailIcons needs at least twelve entries, ordered by skill number.
-		DetailIcons[num-1].SetActive(true);
+		DetailIcons[skillIndex-1].SetActive(true);
 
 		if(txtUpgrade!=null) {
 			
@@ -292,13 +292,13 @@ public class PanelUpgrade : MonoBehaviour {
 		}
 
 		// defineSkillDescript is indexed by the same 1-based skill number.
-		DefineSkillDescript ds = Singleton<DBTableManager>.Instance.defineSkillDescript[num];
+		DefineSkillDescript ds = Singleton<DBTableManager>.Instance.defineSkillDescript[skillIndex];
 		txtName.text = ds.strSkillName;
 		txtTip.text = ds.strSkillTip;
 		string str = ds.strSkillStat;
 
 
-		switch (num) {
+		switch (skillIndex) {
 			case 1:
 				str=str.Replace("{0}", curSkill.nRescueForceValue.ToString());
 				break;
@@ -356,7 +356,7 @@ public class PanelUpgrade : MonoBehaviour {
 		}
 		int column = int.Parse(g.name)-1;
 		int row = int.Parse(g.transform.parent.name)-1;
-		// Same 1-based row-major number as num in refreshDetail.
+		// Same 1-based row-major number as skillIndex in refreshDetail.
 		int skillIndex = row*3+column+1;
 		int curlevel = GameData.instance.upstates [row, column];
 		if(curlevel>10) curlevel=10;

@@ -202,9 +202,9 @@ public class RightSection : MonoBehaviour {
         ticeburg.GetComponent<SpriteRenderer>().sortingOrder = 1000 - (int)(ticeburg.transform.position.y*100);
         ticeburg.GetComponent<IceMagic1> ().play();
         for(int i=0;i<iceNum-1;i++){
-            float ypos = Mathf.Min(aimer.transform.position.x + Random.Range (-1f, 1f), 3);
+            float xpos = Mathf.Min(aimer.transform.position.x + Random.Range (-1f, 1f), 3);
             // Each copy is cloned from the previous clone, not from the scene template.
-            ticeburg = Instantiate(ticeburg, new Vector3(ypos, Random.Range (-2f, -1f), 0), Quaternion.identity) as GameObject;
+            ticeburg = Instantiate(ticeburg, new Vector3(xpos, Random.Range (-2f, -1f), 0), Quaternion.identity) as GameObject;
             ticeburg.GetComponent<SpriteRenderer>().sortingOrder = 1000 - (int)(ticeburg.transform.position.y*100);
             ticeburg.GetComponent<IceMagic1> ().play();
         }
@@ -219,8 +219,8 @@ public class RightSection : MonoBehaviour {
 
         ticeburg.GetComponent<IceMagic1>().play();
         for(int i=0;i<iceNum-1;i++){
-            float ypos = Mathf.Min(aimer.transform.position.x + Random.Range (-1f, 1f), 3);
-            ticeburg = Instantiate(ticeburg, new Vector3(ypos, Random.Range (-2f, -1f), 0), Quaternion.identity) as GameObject;
+            float xpos = Mathf.Min(aimer.transform.position.x + Random.Range (-1f, 1f), 3);
+            ticeburg = Instantiate(ticeburg, new Vector3(xpos, Random.Range (-2f, -1f), 0), Quaternion.identity) as GameObject;
 
             ticeburg.GetComponent<IceMagic1> ().play();
         }
@@ -280,8 +280,8 @@ public class RightSection : MonoBehaviour {
         // Extra fireballs scatter like the ice pieces: x near the aim point capped at 3, y between
         // -2 and -1.
         for(int i=0;i<fireNum-1;i++){
-           float ypos = Mathf.Min(aimer.transform.position.x + Random.Range (-1f, 1f), 3);
-            tfireball = Instantiate(tfireball, new Vector3(ypos, Random.Range (-2f, -1f), 0), Quaternion.identity) as GameObject;
+           float xpos = Mathf.Min(aimer.transform.position.x + Random.Range (-1f, 1f), 3);
+            tfireball = Instantiate(tfireball, new Vector3(xpos, Random.Range (-2f, -1f), 0), Quaternion.identity) as GameObject;
             tfireball.GetComponent<FireMagic> ().play();
         }
     }
@@ -299,8 +299,8 @@ public class RightSection : MonoBehaviour {
             });
         }
     }
-    void fireOnGround2(GameObject ticeBurge){
-        ticeBurge.GetComponent<FireBall1>().ground();
+    void fireOnGround2(GameObject tfireball){
+        tfireball.GetComponent<FireBall1>().ground();
     }
 
   
@@ -312,8 +312,8 @@ public class RightSection : MonoBehaviour {
         tthunderball.GetComponent<ThunderMagic> ().play();
 
         for(int i=0;i<thunderNum-1;i++){
-           float ypos = Mathf.Min(aimer.transform.position.x + Random.Range (-1f, 1f), 3);
-            tthunderball = Instantiate(tthunderball, new Vector3(ypos, Random.Range (-2f, -1f), 0), Quaternion.identity) as GameObject;
+           float xpos = Mathf.Min(aimer.transform.position.x + Random.Range (-1f, 1f), 3);
+            tthunderball = Instantiate(tthunderball, new Vector3(xpos, Random.Range (-2f, -1f), 0), Quaternion.identity) as GameObject;
             tthunderball.GetComponent<SpriteRenderer>().sortingOrder = 1000 - (int)(tthunderball.transform.position.y*100);
             tthunderball.GetComponent<ThunderMagic> ().play();
         }

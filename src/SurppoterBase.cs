@@ -170,10 +170,10 @@ public class SurppoterBase : MonoBehaviour {
 		if (bIsBackMode) {
 			Vector3 dis = new Vector3 (this.fBackTargetPos, this.transform.position.y, this.transform.position.z) - this.transform.position;
 
-			float fspeed = dis.magnitude;
+			float distance = dis.magnitude;
 			Vector3 diss= dis.normalized;
 
-			if (fspeed >= this.speed) {
+			if (distance >= this.speed) {
 				transform.Translate (new Vector3 (diss.x * this.speed, diss.y * this.speed, 0.0f));
 				PlayRunAniAndSound ();
 			} else {
@@ -190,15 +190,15 @@ public class SurppoterBase : MonoBehaviour {
 				if (target.transform.position.x <= 6.0f ) {		
 					Vector3 dis = target.transform.position - transform.position;
 
-					float fspeed = dis.magnitude;
+					float distance = dis.magnitude;
 					Vector3 diss= dis.normalized;
 
 					// A turn is allowed at most once per second (fTurnDelay) and not when already
 					// within one step, so the sprite does not flicker while overlapping a target.
-					if (diss.x < 0 && !this.spriteRenderer.flipX && fTurnDelay <= 0.0f && fspeed > speed) {
+					if (diss.x < 0 && !this.spriteRenderer.flipX && fTurnDelay <= 0.0f && distance > speed) {
 						this.spriteRenderer.flipX = true;
 						fTurnDelay = 1.0f;
-					} else if (diss.x > 0 && this.spriteRenderer.flipX && fTurnDelay <= 0.0f  && fspeed > speed) {
+					} else if (diss.x > 0 && this.spriteRenderer.flipX && fTurnDelay <= 0.0f  && distance > speed) {
 						this.spriteRenderer.flipX = false;
 						fTurnDelay = 1.0f;
 					} 

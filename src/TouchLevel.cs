@@ -58,10 +58,10 @@ public class TouchLevel : MonoBehaviour {
         {
             pulsing = true;
             var sequence = DOTween.Sequence();
-            var tt = gameObject.transform.localScale;
+            var startScale = gameObject.transform.localScale;
             // Pulses the marker to double size and back over 0.6 seconds, and loads the stage only
             // when the pulse finishes.
-            sequence.Append(gameObject.transform.DOScale(new Vector3(tt.x * 2f, tt.y * 2f, tt.z * 2f), 0.3f));
+            sequence.Append(gameObject.transform.DOScale(new Vector3(startScale.x * 2f, startScale.y * 2f, startScale.z * 2f), 0.3f));
             sequence.Append(gameObject.transform.DOScale(transform.localScale, 0.3f));
             
             sequence.OnComplete(() =>

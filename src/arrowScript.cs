@@ -77,8 +77,8 @@ public class arrowScript : MonoBehaviour {
 
 	void shootover(){
 		onGround = true;
-		GameObject temp1 = Instantiate(dust, transform.position, Quaternion.identity)as GameObject;
-		Destroy(temp1 , 2f);
+		GameObject dustEffect = Instantiate(dust, transform.position, Quaternion.identity)as GameObject;
+		Destroy(dustEffect , 2f);
 		soundOnGround.Play();
 	}
 	
