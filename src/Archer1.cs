@@ -18,7 +18,7 @@ public class Archer1 : SurppoterBase
 
     public override void attack()
     {
-        var _stone = Instantiate(stone, transform.position, Quaternion.identity) as GameObject;
+        var _stone = Instantiate(stone, transform.position, Quaternion.identity);
         _stone.GetComponent<Bomber>().init("enemy", damage);
         _stone.transform.Translate(0f, 0.3f, 0f);
         // Turning off kinematic lets the force below move the spawned bomb.

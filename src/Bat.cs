@@ -23,7 +23,7 @@ public class Bat : EnemyBase {
 	
 	// 攻击伤害
 	public override void attack(){
-		GameObject acidStone = Instantiate(stone, this.transform.position, Quaternion.identity)as GameObject;
+		GameObject acidStone = Instantiate(stone, this.transform.position, Quaternion.identity);
 		acidStone.GetComponent<stone_W>().init("Player", damage);
 		acidStone.transform.Translate(0, 0.3f, 0);
 		acidStone.GetComponent<Rigidbody2D>().isKinematic = false;

@@ -34,7 +34,7 @@ public class Bomber : MonoBehaviour
         // 在地面爆炸
         if (transform.position.y < fOrgY)
         {
-            GameObject effect = Instantiate(acideffect, transform.position + new Vector3(0,0,0), Quaternion.identity) as GameObject;
+            GameObject effect = Instantiate(acideffect, transform.position, Quaternion.identity);
             // Destroy takes effect at the end of the frame, so the effect and sound below still
             // run.
             Destroy(gameObject);
@@ -61,7 +61,7 @@ public class Bomber : MonoBehaviour
                 target.gameObject.SendMessage("hurt", damage, SendMessageOptions.DontRequireReceiver);
             }
 
-            GameObject effect = Instantiate(acideffect, transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity) as GameObject;
+            GameObject effect = Instantiate(acideffect, transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity);
             Destroy(gameObject);
             Destroy(effect, 0.4f);
             TDGameManager.getInstance().playSfx("explosion");

@@ -123,14 +123,14 @@ public partial class Boss_Eye : EnemyBase
 	void createCure ()
 	{
         ChangeColor(Color.white, 1f);
-        cure_eyesmall = Instantiate(smallBall,this.transform.position + new Vector3(-1.2f,0),Quaternion.identity)as GameObject;
+        cure_eyesmall = Instantiate(smallBall,this.transform.position + new Vector3(-1.2f,0),Quaternion.identity);
 		cure_eyesmall.SetActive(true);
 		cure_eyesmall.transform.localScale = new Vector3(-1f*cure_eyesmall.transform.localScale.x,cure_eyesmall.transform.localScale.y,1);
 		cure_eyesmall.name = "cureEye";
 		cure_eyesmall.tag = "enemy";
 		
 		healLaser = GameObject.Find("laser");
-		healLaser = Instantiate(healLaser, this.transform.position + new Vector3(-0.7f, 0),Quaternion.identity)as GameObject;
+		healLaser = Instantiate(healLaser, this.transform.position + new Vector3(-0.7f, 0),Quaternion.identity);
 		particleHeal.transform.position = this.transform.position + new Vector3(0, 0.1f);
 		healLaser.transform.parent = cure_eyesmall.transform;
 	}
@@ -172,7 +172,7 @@ public partial class Boss_Eye : EnemyBase
             // Small eyes use the monster entry ten ids above the boss's own.
             int _index = nIndex + 10;
 
-            GameObject teyesmall = Instantiate(smallBall, this.transform.position + new Vector3(-0.3f, Random.Range(-0.5f, 0.5f)), Quaternion.identity) as GameObject;
+            GameObject teyesmall = Instantiate(smallBall, this.transform.position + new Vector3(-0.3f, Random.Range(-0.5f, 0.5f)), Quaternion.identity);
             teyesmall.SetActive(true);
             
             teyesmall.GetComponent<EnemyBase>().nIndex = _index;

@@ -117,7 +117,7 @@ using DG.Tweening;
 			}
 		}
 		public void throwSnow(){
-			GameObject ball = Instantiate (stoneSnow, transform.position, Quaternion.identity)as GameObject;
+			GameObject ball = Instantiate (stoneSnow, transform.position, Quaternion.identity);
 			ball.SetActive (true);
 			// The offset of 10 tags the snowball with this boss's index.
 			ball.GetComponent<stone_snow>().nSnowManIndex = nIndex + 10;
@@ -134,7 +134,7 @@ using DG.Tweening;
 			float toffsetY = UnityEngine.Random.Range(-1f,1f);
 			// A copy of the scene "zombie" object appears 5 to 7 units right of the boss with a
 			// random vertical offset of up to 1.
-			GameObject tnewZombie = Instantiate(tzombie,transform.position + new Vector3(5,toffsetY,0),Quaternion.identity)as GameObject;
+			GameObject tnewZombie = Instantiate(tzombie,transform.position + new Vector3(5,toffsetY,0),Quaternion.identity);
 			tnewZombie.SendMessage ("startMove");
 			tnewZombie.transform.Translate(UnityEngine.Random.Range(1f,2f),0,0);
 		}

@@ -32,7 +32,7 @@ using DG.Tweening;
 			if (isDead) {
 				return;
 			}
-			GameObject acidShot = Instantiate(acid,transform.position,Quaternion.identity) as GameObject;
+			GameObject acidShot = Instantiate(acid,transform.position,Quaternion.identity);
 			acidShot.GetComponent<stone_W>().init("Player",damage);
 			// Acid always travels to x = -9 in one second, whatever the start point.
 			acidShot.transform.DOMoveX(-9f, 1.0f, false);

@@ -212,7 +212,7 @@ public class EnemyBase : MonoBehaviour {
 			if (this.bloodeffect == null) {
 				this.bloodeffect = GameObject.Find ("bloodeffect");
 			}
-			GameObject xueliang = (GameObject)Instantiate (bloodeffect, this.transform.position + new Vector3 (0, 0.2f, 0), Quaternion.identity);
+			GameObject xueliang = Instantiate (bloodeffect, this.transform.position + new Vector3 (0, 0.2f, 0), Quaternion.identity);
 			Destroy (xueliang, 1f);
 			xueliang.transform.parent = this.gameObject.transform;
 			xueliang.GetComponent<SpriteRenderer> ().sortingOrder = this.myorder + 1;
@@ -340,7 +340,7 @@ public class EnemyBase : MonoBehaviour {
 		if (esp == null) {
 			esp = GameObject.Find ("esp");
 		}
-		frozong = (GameObject)Instantiate (esp, this.transform.position, Quaternion.identity);
+		frozong = Instantiate (esp, this.transform.position, Quaternion.identity);
 		SpriteRenderer esprender = frozong.GetComponent<SpriteRenderer> ();
 		esprender.sprite = sp.sprite;
 		esprender.sortingOrder = sp.sortingOrder + 1;
@@ -376,7 +376,7 @@ public class EnemyBase : MonoBehaviour {
 		if (firesp == null) {
 			firesp = GameObject.Find ("magic_fire_small");
 		}
-		onfired = (GameObject)Instantiate (firesp, this.transform.position + new Vector3 (Random.Range (-0.1f, 0.1f), Random.Range (0.0f, 0.1f), 0f), Quaternion.identity);
+		onfired = Instantiate (firesp, this.transform.position + new Vector3 (Random.Range (-0.1f, 0.1f), Random.Range (0.0f, 0.1f), 0f), Quaternion.identity);
 		onfired.GetComponent<FireMagicsmall> ().enabled = true;
 		SpriteRenderer esprender = onfired.GetComponent<SpriteRenderer> ();
 		esprender.sprite = sp.sprite;

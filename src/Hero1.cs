@@ -52,7 +52,7 @@ public class Hero1 : SurppoterBase
     {
         if (target != null)
         {
-            GameObject bullet = Instantiate(wbullet, transform.position + new Vector3(0, 0.5f, 0), Quaternion.identity) as GameObject;
+            GameObject bullet = Instantiate(wbullet, transform.position + new Vector3(0, 0.5f, 0), Quaternion.identity);
 
             // The direction is taken from the bullet's spawn point, half a unit above the hero, to
             // the enemy's center.

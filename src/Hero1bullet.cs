@@ -51,7 +51,7 @@ public class Hero1bullet : MonoBehaviour
 
                 // Clones a scene object found by name as the hit effect; it is removed after 0.4
                 // seconds.
-                GameObject blood = Instantiate(explode, transform.position + new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                GameObject blood = Instantiate(explode, transform.position, Quaternion.identity);
 
                 Destroy(this.gameObject);
                 DestroyObject(blood, 0.4f);

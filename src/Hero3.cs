@@ -50,7 +50,7 @@ public class Hero3 : SurppoterBase
         if (target != null)
         {
             // The effect spawns at the enemy's center and lasts only 0.1 seconds.
-            GameObject bullet = Instantiate(wbulleteffect, target.GetComponent<EnemyBase>().center.position, Quaternion.identity) as GameObject;
+            GameObject bullet = Instantiate(wbulleteffect, target.GetComponent<EnemyBase>().center.position, Quaternion.identity);
             // Facing uses the transform positions, not the enemy's center.
             Vector3 forwad =(target.transform.position - transform.position).normalized;
 

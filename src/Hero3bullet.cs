@@ -56,7 +56,7 @@ public class Hero3bullet : MonoBehaviour
 
             // Unlike Hero1bullet, this one is spent on any tagged hit, even when the target's
             // health is already zero.
-            GameObject blood = Instantiate(explode, transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity) as GameObject;
+            GameObject blood = Instantiate(explode, transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity);
 
             Destroy(this.gameObject);
             DestroyObject(blood, 0.07f);

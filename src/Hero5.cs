@@ -35,7 +35,7 @@ public class Hero5 : SurppoterBase
         {
             // The spawn point is offset up and to the right of the hero, so the bomb always leaves
             // from that side whatever the hero's facing.
-            GameObject bullet = Instantiate(stone, transform.position + new Vector3(0.5f, 1.1f, 0), Quaternion.identity) as GameObject;
+            GameObject bullet = Instantiate(stone, transform.position + new Vector3(0.5f, 1.1f, 0), Quaternion.identity);
             bullet.GetComponent<Bomber>().init("enemy", damage);
             bullet.transform.Translate(0, 0.3f, 0);
             // Turning the body dynamic lets gravity and the applied force carry the bomb.

@@ -19,7 +19,7 @@ public class HpText : MonoBehaviour {
 	/// over 0.2 s; the caller destroys it.
 	/// </summary>
 	public	GameObject		spawnText(Vector3 pos, int num){
-		GameObject obj = (GameObject)Instantiate(gameObject, new Vector3(pos.x ,pos.y + 0.2f,0),Quaternion.identity);
+		GameObject obj = Instantiate(gameObject, new Vector3(pos.x ,pos.y + 0.2f,0),Quaternion.identity);
 		obj.GetComponent<Text>().text = num.ToString();
 
 		obj.transform.parent = this.transform.parent;

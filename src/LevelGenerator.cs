@@ -426,28 +426,28 @@ public class LevelGenerator : MonoBehaviour {
     // null and the next line throws.
     switch (suppoterType) {
       case 1000:
-        suppoterObject = (GameObject)Instantiate(suppoter, new Vector3(-5.87f, -0.98f, 0), Quaternion.identity);//table.suppoter_data 의 row에 상응하
+        suppoterObject = Instantiate(suppoter, new Vector3(-5.87f, -0.98f, 0), Quaternion.identity);//table.suppoter_data 의 row에 상응하
         break;
       case 1001:
-        suppoterObject = (GameObject)Instantiate(suppoter, new Vector3(-4.16f, -2.06f, 0), Quaternion.identity);//table.suppoter_data 의 row에 상응하
+        suppoterObject = Instantiate(suppoter, new Vector3(-4.16f, -2.06f, 0), Quaternion.identity);//table.suppoter_data 의 row에 상응하
         break;
       case 1002:
-        suppoterObject = (GameObject)Instantiate(suppoter, new Vector3(-4.22f, 0.22f, 0), Quaternion.identity);//table.suppoter_data 의 row에 상응하
+        suppoterObject = Instantiate(suppoter, new Vector3(-4.22f, 0.22f, 0), Quaternion.identity);//table.suppoter_data 의 row에 상응하
         break;
       case 1003:
-        suppoterObject = (GameObject)Instantiate(suppoter, new Vector3(-4.16f, -2.06f, 0), Quaternion.identity);//table.suppoter_data 의 row에 상응하
+        suppoterObject = Instantiate(suppoter, new Vector3(-4.16f, -2.06f, 0), Quaternion.identity);//table.suppoter_data 의 row에 상응하
         break;
       case 1004:
-        suppoterObject = (GameObject)Instantiate(suppoter, new Vector3(-4.95f, -0.31f, 0), Quaternion.identity);//table.suppoter_data 의 row에 상응하
+        suppoterObject = Instantiate(suppoter, new Vector3(-4.95f, -0.31f, 0), Quaternion.identity);//table.suppoter_data 의 row에 상응하
         break;
       case 1005:
-        suppoterObject = (GameObject)Instantiate(suppoter, new Vector3(-4.16f, -2.06f, 0), Quaternion.identity);//table.suppoter_data 의 row에 상응하
+        suppoterObject = Instantiate(suppoter, new Vector3(-4.16f, -2.06f, 0), Quaternion.identity);//table.suppoter_data 의 row에 상응하
         break;
       case 1006:
-        suppoterObject = (GameObject)Instantiate(suppoter, new Vector3(-4.16f, -2.06f, 0), Quaternion.identity);//table.suppoter_data 의 row에 상응하
+        suppoterObject = Instantiate(suppoter, new Vector3(-4.16f, -2.06f, 0), Quaternion.identity);//table.suppoter_data 의 row에 상응하
         break;
       case 1007:
-        suppoterObject = (GameObject)Instantiate(suppoter, new Vector3(-4.16f, -2.06f, 0), Quaternion.identity);//table.suppoter_data 의 row에 상응하
+        suppoterObject = Instantiate(suppoter, new Vector3(-4.16f, -2.06f, 0), Quaternion.identity);//table.suppoter_data 의 row에 상응하
         break;
     }
 
@@ -518,7 +518,7 @@ public class LevelGenerator : MonoBehaviour {
         break;
     }
 
-    zombieObject = Instantiate(zombie, pos, Quaternion.identity) as GameObject;
+    zombieObject = Instantiate(zombie, pos, Quaternion.identity);
     zombieObject.SetActive(true);
     zombieObject.SendMessage("setInfo", monster);
     zombieObject.GetComponent<EnemyBase>().nIndex = zombieType;

@@ -50,7 +50,7 @@ public class Witcher1 : EnemyBase
 
     public void attackEX()//攻击时执行
     {
-        GameObject newbullet = Object.Instantiate(wbullet, this.transform.position, Quaternion.identity) as GameObject;
+        GameObject newbullet = Object.Instantiate(wbullet, this.transform.position, Quaternion.identity);
         newbullet.GetComponent<stone_witcher>().init("Player", damage);
         // The bullet always ends at x = -6 after 0.5 s, so a bullet fired from farther right moves
         // faster. stone_witcher removes it at x <= -6.
@@ -111,7 +111,7 @@ public class sherembig : EnemyBase
     {
         attack();
         // The minion appears 0.3 to 0.5 left of the parent, with up to 0.1 of vertical jitter.
-        GameObject newsmall = Object.Instantiate(sheremsmall, this.transform.position - new Vector3(Random.Range(0.3f, 0.5f), Random.Range(-0.1f, 0.1f), 0.0f), Quaternion.identity) as GameObject;
+        GameObject newsmall = Object.Instantiate(sheremsmall, this.transform.position - new Vector3(Random.Range(0.3f, 0.5f), Random.Range(-0.1f, 0.1f), 0.0f), Quaternion.identity);
         newsmall.SetActive(true);
         newsmall.GetComponent<sheremsmall>().info = Singleton<DBTableManager>.Instance.defineMonsters[99];
         // The minion is one sorting step above the parent, so it draws over it.
@@ -136,7 +136,7 @@ public class sheremsmall : EnemyBase
     {
         yield return new WaitForSeconds(30);
         GameObject tacid = GameObject.Find("acideffect");
-        tacid = Instantiate(tacid, transform.position, Quaternion.identity) as GameObject;
+        tacid = Instantiate(tacid, transform.position, Quaternion.identity);
         Destroy(tacid, 1);
         // If the tag has changed by then, only the effect plays and the minion stays.
         if (this.tag == "enemy")
@@ -282,7 +282,7 @@ public class stone_W : MonoBehaviour
                 collisionGameobject.gameObject.SendMessage("hurt", damage, SendMessageOptions.DontRequireReceiver);
             }
 
-            GameObject effect = Object.Instantiate(acideffect, transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity) as GameObject;
+            GameObject effect = Object.Instantiate(acideffect, transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity);
             Destroy(this.gameObject);
             Destroy(effect, 0.4f);
             TDGameManager.getInstance().playSfx("hitacid");
@@ -314,7 +314,7 @@ public class stone_chomper : MonoBehaviour
             // Damage is a fixed 50, whatever fired it.
             float[] hurtSource = new float[3] { 50, transform.position.x, transform.position.y };
             collisionGameobject.gameObject.SendMessage("hurt", hurtSource, SendMessageOptions.DontRequireReceiver);
-            GameObject effect = Object.Instantiate(explode, transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity) as GameObject;
+            GameObject effect = Object.Instantiate(explode, transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity);
             Destroy(this.gameObject);
             Destroy(effect, 0.4f);
             TDGameManager.getInstance().playSfx("hitacid");
@@ -341,12 +341,12 @@ public class stone_snow : MonoBehaviour
         // in one frame, so isover stops a second snowman from spawning.
         if (transform.position.y < -2f && !isover)
         {
-            GameObject effect = Object.Instantiate(dust, transform.position, Quaternion.identity) as GameObject;
+            GameObject effect = Object.Instantiate(dust, transform.position, Quaternion.identity);
             Destroy(effect, 2f);
             Destroy(this.gameObject);
             isover = true;
             GameObject snow = GameObject.Find("snowmansmall");
-            snow = Instantiate(snow, transform.position + new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+            snow = Instantiate(snow, transform.position, Quaternion.identity);
             snow.SetActive(true);
             // nSnowManIndex picks the defineMonsters record, so it must be set before the stone
             // falls below y = -2.
@@ -359,7 +359,7 @@ public class stone_snow : MonoBehaviour
     {
         Destroy(this.gameObject);
         GameObject snowexplode = GameObject.Find("snowExplode");
-        GameObject effect = Object.Instantiate(snowexplode, transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity) as GameObject;
+        GameObject effect = Object.Instantiate(snowexplode, transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity);
         Destroy(this.gameObject);
         Destroy(effect, 0.4f);
     }
@@ -408,7 +408,7 @@ public class stone_witcher : MonoBehaviour
                 collisionGameobject.gameObject.SendMessage("hurt", damage, SendMessageOptions.DontRequireReceiver);
             }
 
-            GameObject effect = Object.Instantiate(explode, transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity) as GameObject;
+            GameObject effect = Object.Instantiate(explode, transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity);
             Destroy(this.gameObject);
             Destroy(effect, 0.4f);
         }

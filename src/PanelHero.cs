@@ -184,7 +184,7 @@ public class PanelHero : MonoBehaviour
 			MusicManager.instance.PlaySFX("levelup");
 
 			if (effect != null) {
-				GameObject newobj = (GameObject)Instantiate (effect, base.transform);
+				GameObject newobj = Instantiate (effect, base.transform);
 				newobj.transform.position = g.transform.position;
 				ParticleEmitter	topParticleEmitter = newobj.transform.GetChild(1).GetComponent<ParticleEmitter>();
 				DestroyObject(newobj, 3);

@@ -437,7 +437,7 @@ public class PanelUpgrade : MonoBehaviour {
 		else {
 			MusicManager.instance.PlaySFX("levelup");
 			if(effect!=null) {
-				GameObject e = GameObject.Instantiate(effect) as GameObject;
+				GameObject e = GameObject.Instantiate(effect);
 				e.transform.position = g.transform.position;
 				
 				// The effect instance is destroyed after one second.

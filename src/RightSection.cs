@@ -197,14 +197,14 @@ public class RightSection : MonoBehaviour {
 
         // The first piece lands at the aim point with y capped at -1; the rest scatter within 1
         // unit of the aim x, capped at 3, and y between -2 and -1.
-        ticeburg = Instantiate(ticeburg, new Vector3(aimer.transform.position.x, Mathf.Min(aimer.transform.position.y, -1), 0), Quaternion.identity) as GameObject;
+        ticeburg = Instantiate(ticeburg, new Vector3(aimer.transform.position.x, Mathf.Min(aimer.transform.position.y, -1), 0), Quaternion.identity);
         // Lower pieces draw on top: y = -1.5 gives order 1000 + 150 = 1150.
         ticeburg.GetComponent<SpriteRenderer>().sortingOrder = 1000 - (int)(ticeburg.transform.position.y*100);
         ticeburg.GetComponent<IceMagic1> ().play();
         for(int i=0;i<iceNum-1;i++){
             float xpos = Mathf.Min(aimer.transform.position.x + Random.Range (-1f, 1f), 3);
             // Each copy is cloned from the previous clone, not from the scene template.
-            ticeburg = Instantiate(ticeburg, new Vector3(xpos, Random.Range (-2f, -1f), 0), Quaternion.identity) as GameObject;
+            ticeburg = Instantiate(ticeburg, new Vector3(xpos, Random.Range (-2f, -1f), 0), Quaternion.identity);
             ticeburg.GetComponent<SpriteRenderer>().sortingOrder = 1000 - (int)(ticeburg.transform.position.y*100);
             ticeburg.GetComponent<IceMagic1> ().play();
         }
@@ -215,12 +215,12 @@ public class RightSection : MonoBehaviour {
     void createIce2(int iceNum){
         GameObject ticeburg = GameObject.Find("icemagic_1");
 
-        ticeburg = Instantiate(ticeburg, new Vector3(aimer.transform.position.x, Mathf.Min(aimer.transform.position.y, -1), 0), Quaternion.identity) as GameObject;
+        ticeburg = Instantiate(ticeburg, new Vector3(aimer.transform.position.x, Mathf.Min(aimer.transform.position.y, -1), 0), Quaternion.identity);
 
         ticeburg.GetComponent<IceMagic1>().play();
         for(int i=0;i<iceNum-1;i++){
             float xpos = Mathf.Min(aimer.transform.position.x + Random.Range (-1f, 1f), 3);
-            ticeburg = Instantiate(ticeburg, new Vector3(xpos, Random.Range (-2f, -1f), 0), Quaternion.identity) as GameObject;
+            ticeburg = Instantiate(ticeburg, new Vector3(xpos, Random.Range (-2f, -1f), 0), Quaternion.identity);
 
             ticeburg.GetComponent<IceMagic1> ().play();
         }
@@ -236,7 +236,7 @@ public class RightSection : MonoBehaviour {
         for (int i = 0; i < iceRainTime; i++) {
             yield return new WaitForSeconds (0.1f);
             GameObject ticeburg = GameObject.Find ("iceburg_ori");
-            ticeburg = Instantiate(ticeburg, aimer.transform.position + new Vector3(Random.Range(-2f, 2f), Random.Range(0f, 2f), 0), Quaternion.identity) as GameObject;
+            ticeburg = Instantiate(ticeburg, aimer.transform.position + new Vector3(Random.Range(-2f, 2f), Random.Range(0f, 2f), 0), Quaternion.identity);
             ticeburg.transform.localEulerAngles = new Vector3(0, 0, -45);
                 // Each piece is destroyed after 1 s whether or not its 0.3 s fall has finished.
                 Destroy(ticeburg, 1f);
@@ -257,7 +257,7 @@ public class RightSection : MonoBehaviour {
             yield return new WaitForSeconds (0.1f);
             GameObject ticeburg = GameObject.Find ("iceburg_ori");
 
-            ticeburg = Instantiate(ticeburg, aimer.transform.position + new Vector3(Random.Range(-2f, 2f), Random.Range(0f, 2f), 0), Quaternion.identity) as GameObject;
+            ticeburg = Instantiate(ticeburg, aimer.transform.position + new Vector3(Random.Range(-2f, 2f), Random.Range(0f, 2f), 0), Quaternion.identity);
             Destroy(ticeburg, 1f);
             Vector3 desPos = new Vector3(ticeburg.transform.position.x-2, ticeburg.transform.position.y-3, 0);
             ticeburg.transform.DOMove(desPos, 0.3f).OnComplete(()=>{
@@ -273,7 +273,7 @@ public class RightSection : MonoBehaviour {
     void createFire(int fireNum){
         GameObject tfireball = GameObject.Find("magic_fire1");
 
-        tfireball = Instantiate(tfireball, aimer.transform.position, Quaternion.identity) as GameObject;
+        tfireball = Instantiate(tfireball, aimer.transform.position, Quaternion.identity);
         
         tfireball.GetComponent<FireMagic> ().play();
 
@@ -281,7 +281,7 @@ public class RightSection : MonoBehaviour {
         // -2 and -1.
         for(int i=0;i<fireNum-1;i++){
            float xpos = Mathf.Min(aimer.transform.position.x + Random.Range (-1f, 1f), 3);
-            tfireball = Instantiate(tfireball, new Vector3(xpos, Random.Range (-2f, -1f), 0), Quaternion.identity) as GameObject;
+            tfireball = Instantiate(tfireball, new Vector3(xpos, Random.Range (-2f, -1f), 0), Quaternion.identity);
             tfireball.GetComponent<FireMagic> ().play();
         }
     }
@@ -290,7 +290,7 @@ public class RightSection : MonoBehaviour {
         for (int i = 0; i < fireRainTime; i++) {
             yield return new WaitForSeconds (0.1f);
             GameObject tfireball = GameObject.Find ("magic_fireball");
-            tfireball = Instantiate(tfireball, aimer.transform.position + new Vector3(Random.Range(-2f, 2f), Random.Range(0f, 2f), 0), Quaternion.identity) as GameObject;
+            tfireball = Instantiate(tfireball, aimer.transform.position + new Vector3(Random.Range(-2f, 2f), Random.Range(0f, 2f), 0), Quaternion.identity);
                 
             // A tween to the current position acts as a 0.3 s delay before the ground effect.
             tfireball.transform.DOMove(tfireball.transform.position, 0.3f).OnComplete(()=>{
@@ -307,13 +307,13 @@ public class RightSection : MonoBehaviour {
     void createThunder(int thunderNum){
         GameObject tthunderball = GameObject.Find("magic_thunder");
 
-        tthunderball = Instantiate(tthunderball, new Vector3(aimer.transform.position.x, Mathf.Min(aimer.transform.position.y, -1), 0), Quaternion.identity) as GameObject;
+        tthunderball = Instantiate(tthunderball, new Vector3(aimer.transform.position.x, Mathf.Min(aimer.transform.position.y, -1), 0), Quaternion.identity);
         tthunderball.GetComponent<SpriteRenderer>().sortingOrder = 1000 - (int)(tthunderball.transform.position.y*100);
         tthunderball.GetComponent<ThunderMagic> ().play();
 
         for(int i=0;i<thunderNum-1;i++){
            float xpos = Mathf.Min(aimer.transform.position.x + Random.Range (-1f, 1f), 3);
-            tthunderball = Instantiate(tthunderball, new Vector3(xpos, Random.Range (-2f, -1f), 0), Quaternion.identity) as GameObject;
+            tthunderball = Instantiate(tthunderball, new Vector3(xpos, Random.Range (-2f, -1f), 0), Quaternion.identity);
             tthunderball.GetComponent<SpriteRenderer>().sortingOrder = 1000 - (int)(tthunderball.transform.position.y*100);
             tthunderball.GetComponent<ThunderMagic> ().play();
         }
@@ -322,13 +322,13 @@ public class RightSection : MonoBehaviour {
     void createThunder2(int thunderNum){
         GameObject tthunderball = GameObject.Find("magic_thunder");
 
-        tthunderball = Instantiate(tthunderball, new Vector3(aimer.transform.position.x, Mathf.Min(aimer.transform.position.y, -1), 0), Quaternion.identity) as GameObject;
+        tthunderball = Instantiate(tthunderball, new Vector3(aimer.transform.position.x, Mathf.Min(aimer.transform.position.y, -1), 0), Quaternion.identity);
 
         tthunderball.GetComponent<ThunderMagic> ().play();
         for(int i=0;i<thunderNum-1;i++){
             // Extra bolts scatter within 1.5 units across and 0.5 units up or down of the aim
             // point.
-            tthunderball = Instantiate(tthunderball, aimer.transform.position + new Vector3(Random.Range(-1.5f, 1.5f), Random.Range(-0.5f, 0.5f), 0), Quaternion.identity) as GameObject;
+            tthunderball = Instantiate(tthunderball, aimer.transform.position + new Vector3(Random.Range(-1.5f, 1.5f), Random.Range(-0.5f, 0.5f), 0), Quaternion.identity);
             tthunderball.GetComponent<ThunderMagic> ().play();
         }
     }
@@ -345,9 +345,9 @@ public class RightSection : MonoBehaviour {
             // The last strike lands exactly on the aim point; earlier ones scatter across, with y
             // between -3 and -1.
             if(stormTime == 1){
-                tthunderball = Instantiate(tthunderball, aimer.transform.position, Quaternion.identity) as GameObject;
+                tthunderball = Instantiate(tthunderball, aimer.transform.position, Quaternion.identity);
             }else{
-                tthunderball = Instantiate(tthunderball, new Vector3(aimer.transform.position.x + Random.Range(-2f, 2f), Random.Range(-3f, -1f), 0), Quaternion.identity) as GameObject;
+                tthunderball = Instantiate(tthunderball, new Vector3(aimer.transform.position.x + Random.Range(-2f, 2f), Random.Range(-3f, -1f), 0), Quaternion.identity);
             }
             tthunderball.GetComponent<ThunderStorm>().play();
             Destroy (tthunderball,1f);

@@ -165,7 +165,7 @@ public class IceBurge : MonoBehaviour
     {
         TDGameManager.getInstance().playSfx("iceburge");
         onGround = true;
-        GameObject effect = Object.Instantiate(dust, despos, Quaternion.identity) as GameObject;
+        GameObject effect = Object.Instantiate(dust, despos, Quaternion.identity);
         // The sprite fades over 1.5 s and is destroyed at 2 s.
         transform.GetComponent<SpriteRenderer>().DOFade(0, 1.5f);
         Destroy(effect, 2f);
@@ -200,7 +200,7 @@ public class IceBurge1 : MonoBehaviour
     {
         TDGameManager.getInstance().playSfx("iceburge");
         onGround = true;
-        GameObject effect = Object.Instantiate(dust, despos, Quaternion.identity) as GameObject;
+        GameObject effect = Object.Instantiate(dust, despos, Quaternion.identity);
         Destroy(effect, 2f);
         Destroy(this.gameObject, 2f);
     }

@@ -415,7 +415,7 @@ public class SurppoterBase : MonoBehaviour {
 				this.bloodeffect = GameObject.Find("bloodeffect").gameObject;
 			}
 
-			GameObject xueliang = (GameObject)Instantiate(bloodeffect, this.transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity);
+			GameObject xueliang = Instantiate(bloodeffect, this.transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity);
 			Destroy(xueliang,1f);
 			xueliang.transform.parent = this.gameObject.transform;
 			xueliang.GetComponent<SpriteRenderer>().sortingOrder = this.myorder + 1;
@@ -520,7 +520,7 @@ public class SurppoterBase : MonoBehaviour {
 		if (this.isDead || this.isFrozon)
 			return;
 
-		frozong = (GameObject)Instantiate(esp, this.transform.position,Quaternion.identity);
+		frozong = Instantiate(esp, this.transform.position,Quaternion.identity);
 		SpriteRenderer esprender = frozong.GetComponent<SpriteRenderer>();
 		esprender.sprite = sp.sprite;
 		esprender.sortingOrder = sp.sortingOrder + 1;
@@ -555,7 +555,7 @@ public class SurppoterBase : MonoBehaviour {
 		if (this.isOnFire)
 			return;
 
-		onfired=(GameObject)Instantiate(firesp, 
+		onfired=Instantiate(firesp, 
 									 this.transform.position + new Vector3(Random.Range(-0.1f,0.1f),Random.Range(0.0f,0.1f), 0f),
 			Quaternion.identity);
 		onfired.GetComponent<FireMagicsmall> ().enabled = true;

@@ -141,7 +141,7 @@ public class TouchScreen : MonoBehaviour {
 			// onward.
 			yield return new WaitForSeconds (twait);
 			heroAnim.SetTrigger("shoot");
-            GameObject tarrow = (GameObject) Instantiate(arrowOri, arrowPos, Quaternion.identity);
+            GameObject tarrow = Instantiate(arrowOri, arrowPos, Quaternion.identity);
             // Arrows fly toward the last aimed point; 360 - angle + 180 turns the aim angle into
             // the arrow's rotation.
             tarrow.GetComponent<arrowScript>().showArrow(touchPos, 360f-angle+180f);

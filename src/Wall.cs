@@ -247,7 +247,7 @@ public class Wall : MonoBehaviour
 
 			lupmc = GameObject.Find ("congleveup");
 			lupmc.GetComponent<Animator> ().SetTrigger ("lup");
-			lupmc.transform.position = Vector3.zero + new Vector3 (1, 0, 0);
+			lupmc.transform.position = new Vector3 (1, 0, 0);
 
 			luptxt = lupmc.transform.Find ("congleveuptxt").gameObject;
 			luptxt.transform.localScale = new Vector3 (0.1f, 0.1f, 1f);

@@ -77,7 +77,7 @@ public class arrowScript : MonoBehaviour {
 
 	void shootover(){
 		onGround = true;
-		GameObject dustEffect = Instantiate(dust, transform.position, Quaternion.identity)as GameObject;
+		GameObject dustEffect = Instantiate(dust, transform.position, Quaternion.identity);
 		Destroy(dustEffect , 2f);
 		soundOnGround.Play();
 	}
