@@ -32,12 +32,12 @@ public class arrowScript : MonoBehaviour {
 	void FixedUpdate () {
 		n++;
 		// The first frames are skipped and heading is then taken from the per-step movement;
-		// 57.29578 converts radians to degrees and 180 flips the sprite to face its travel.
+		// 180 flips the sprite to face its travel.
 		if(n>3 && !rig.isKinematic && !onGround)
 		{
 			speed = transform.position - lastPosition;
 			lastPosition = transform.position;
-			transform.eulerAngles = new Vector3(0, 0, 180+Mathf.Atan2(speed.y, speed.x)*57.29578f);
+			transform.eulerAngles = new Vector3(0, 0, 180+Mathf.Atan2(speed.y, speed.x)*Mathf.Rad2Deg);
 		}
 		if(onGround)
 		{
