@@ -17,8 +17,8 @@ public class MainCamera : MonoBehaviour
 			
 	case "LevelMenu":
 			levelmap = GameObject.Find ("levelmap");
-			float ratioi = (float)Screen.currentResolution.width / (float)Screen.currentResolution.height;
-			if (ratioi < 1.75f) {
+			float ratio = (float)Screen.currentResolution.width / (float)Screen.currentResolution.height;
+			if (ratio < 1.75f) {
 				levelmap.transform.localScale = new Vector3 (2.812f, 2.97f, 1f);
 			}
 			break;

@@ -31,9 +31,9 @@ public class SupportGen : MonoBehaviour {
 	IEnumerator check(){
 		while(true){
 			yield return new WaitForSeconds(1f);
-			float tHpRadio = GameData.getInstance ().life/GameData.getInstance().maxLife;
+			float tHpRatio = GameData.getInstance ().life/GameData.getInstance().maxLife;
 			// Thresholds run 0.7, 0.56, 0.448 and so on, with at least 45 s between calls.
-			if(iscooling ==false && tHpRadio <minHp){
+			if(iscooling ==false && tHpRatio <minHp){
 				minHp *= 0.8f;
 				iscooling = true;
 				StartCoroutine("recool");
